@@ -17,6 +17,7 @@ namespace WeltaDor.WM.Utility
 		{
 			CLASSES_ROOT = 0x80000000, 
 			CURRENT_USER = 0x80000001, 
+			CurrentUser = CURRENT_USER,
 			LOCAL_MACHINE = 0x80000002 
 		}
 

@@ -589,4 +589,26 @@ namespace QuaraVik
             }
         }
     }
+
+    /// <summary>
+    /// Account groups with their own debit and credit captions; the values are the seeded
+    /// AccountGroup IDs (2 Credit Card, 4 Asset, 5 Liability, 6 Investment).
+    /// </summary>
+    internal enum AccountGroup
+    {
+        Credit_Card = 2,
+        Property = 4,
+        Debt = 5,
+        Reserve = 6,
+        Insurance = 7
+    }
+
+    /// <summary>
+    /// AcctBalType of a group: Amount_Owe (Credit Card, Liability) counts its balance as owed.
+    /// </summary>
+    internal enum AccountBalanceType
+    {
+        Amount_Owe = 1,
+        Amount_Own = 2
+    }
 }

@@ -8,7 +8,6 @@ using System.Text;
 using WeltaDor.WM.Utility;
 using QuaraVik.DataMgr;
 
-using QuaraVik.DAL;
 
 namespace QuaraVik
 {

@@ -94,7 +94,7 @@ namespace QuaraVik
             try
             {
                 // A non-numeric amount becomes 0 and is stored as type 2 with amount 0.
-                decimal d = Common.IsNumber(row["TxnAmount"].ToString()) ? Convert.ToDecimal(row["TxnAmount"]) : 0;
+                decimal d = WeltaDor.WM.Utility.Common.IsNumber(row["TxnAmount"].ToString()) ? Convert.ToDecimal(row["TxnAmount"]) : 0;
 
                 row_new.TxnID = 0;
                 row_new.TxnAcctID = _AcctID;
@@ -217,7 +217,7 @@ namespace QuaraVik
 
                 // 25 matches the text box MaxLength. Only -1 and -2 are rejected; any other return
                 // code passes.
-                i = Common.ValidateNumber(ctrl.Text.Trim(), 25, 2);
+                i = WeltaDor.WM.Utility.Common.ValidateNumber(ctrl.Text.Trim(), 25, 2);
                 switch (i)
                 {
                     case -1:

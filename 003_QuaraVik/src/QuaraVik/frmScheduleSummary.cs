@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
 using WeltaDor.WM.Utility;
-using QuaraVik.BusinessLogic;
 using QuaraVik.DataMgr;
 
 namespace QuaraVik
@@ -452,7 +451,7 @@ namespace QuaraVik
 		private frmScheduleSummary.DisplayTypeConstants _DisplayType;
 		private int _AcctID;
 		private int _AcctGrpId;
-		private WeltaDor.WM.Utility.SortType _SortType = WeltaDor.WM.Utility.SortType.Asc;
+		private QuaraVik.SortType _SortType = QuaraVik.SortType.Asc;
 
 		private System.Windows.Forms.Form _ParentForm;
 		/// <summary>

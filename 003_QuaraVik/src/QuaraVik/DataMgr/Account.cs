@@ -6,31 +6,6 @@ using System.Data.SqlServerCe;
 
 namespace QuaraVik.DataMgr
 {
-	#region Account Summmary
-
-	/// <summary>
-	/// Private structure which hold row of [Account]
-	/// </summary>
-	internal struct AccountRecord
-	{
-		public int AcctID;
-		public string AcctNbr;
-		public string AcctName;
-		public string BankName;
-		public int AcctGrpID;
-		public decimal OpeningBal;
-		public decimal ClearedBal;
-		public decimal CurrentBal;
-		public string CcyCode;
-		public bool IncludeInTotal;
-		public string Phone;
-		public string Notes;
-		public string Icon;
-		public string ModifiedDate;
-	}
-
-	#endregion
-
 	/// <summary>
 	/// A class to access Account table
 	/// </summary>

@@ -1572,7 +1572,7 @@ namespace QuaraVik.DataMgr {
 
                 // (1) Clear all outstanding transaction
                 this.UpdateStatus(acctID, 
-                    (int)GlobalVariable.Statuses.cleared,
+                    (int)GlobalVariable.StatusType.Cleared,
                     tillDate, 
                     ref recsFound);
 
