@@ -1,9 +1,9 @@
 // Stand-in for System.Data.SqlServerCe (SQL Server Compact, Windows-only and not served by any
 // registry). Only the members QuaraVik calls are here; the work is handed on to SQLite through
 // Mono.Data.Sqlite. SqlCeDialect translates the SQL CE statements SQLite reads differently.
-using System.Collections;
+using System.Collections.Generic;
 using System.Data;
-using System.Data.Common;
+using System.IO;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -18,8 +18,8 @@ namespace System.Data.SqlServerCe
     public class SqlCeConnection : IDisposable
     {
         internal SqliteConnection Inner;
-        public SqlCeConnection() { }
-        public SqlCeConnection(string connectionString) { ConnectionString = connectionString; }
+        SqlCeDialect.Schema _Schema;
+
         public string ConnectionString { get; set; }
         public ConnectionState State { get { return Inner == null ? ConnectionState.Closed : Inner.State; } }
 
@@ -28,8 +28,9 @@ namespace System.Data.SqlServerCe
             try
             {
                 Inner = SqlCeDialect.OpenFile(SqlCeDialect.DataSource(ConnectionString), false);
+                _Schema = null;
             }
-            catch (Exception e) { throw new SqlCeException(e.Message, e); }
+            catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
         }
 
         public void Close()
@@ -39,112 +40,166 @@ namespace System.Data.SqlServerCe
 
         public SqlCeTransaction BeginTransaction() { return new SqlCeTransaction(Inner.BeginTransaction()); }
         public void Dispose() { Close(); }
+
+        /// <summary>Column types of the open file, read once and again after the schema changes.</summary>
+        internal SqlCeDialect.Schema Schema
+        {
+            get { return _Schema ?? (_Schema = SqlCeDialect.ReadSchema(Inner)); }
+            set { _Schema = value; }
+        }
     }
 
+    /// <summary>
+    /// SQLite keeps one transaction per connection, so every command on the connection runs in it
+    /// while it is open, whether or not the command names it.
+    /// </summary>
     public class SqlCeTransaction : IDisposable
     {
-        internal SqliteTransaction Inner;
-        internal SqlCeTransaction(SqliteTransaction inner) { Inner = inner; }
-        public void Commit() { Inner.Commit(); }
-        public void Rollback() { Inner.Rollback(); }
-        public void Dispose() { Inner.Dispose(); }
+        readonly SqliteTransaction _Inner;
+        internal SqlCeTransaction(SqliteTransaction inner) { _Inner = inner; }
+        public void Commit() { _Inner.Commit(); }
+        public void Rollback() { _Inner.Rollback(); }
+        public void Dispose() { _Inner.Dispose(); }
     }
 
     public class SqlCeParameter
     {
-        public SqlCeParameter() { }
-        public SqlCeParameter(string name, object value) { ParameterName = name; Value = value; }
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
+        internal readonly object Value;
+        public SqlCeParameter(string name, object value) { Value = value; }
     }
 
-    public class SqlCeParameterCollection : IEnumerable
+    /// <summary>Parameters are bound by position, whatever their names.</summary>
+    public class SqlCeParameterCollection
     {
-        readonly ArrayList _List = new ArrayList();
-        public SqlCeParameter Add(SqlCeParameter parameter) { _List.Add(parameter); return parameter; }
+        internal readonly List<SqlCeParameter> Items = new List<SqlCeParameter>();
+        public SqlCeParameter Add(SqlCeParameter parameter) { Items.Add(parameter); return parameter; }
         public SqlCeParameter AddWithValue(string name, object value) { return Add(new SqlCeParameter(name, value)); }
-        public void Clear() { _List.Clear(); }
-        public int Count { get { return _List.Count; } }
-        public SqlCeParameter this[int index] { get { return (SqlCeParameter)_List[index]; } }
-        public IEnumerator GetEnumerator() { return _List.GetEnumerator(); }
+        public void Clear() { Items.Clear(); }
     }
 
     public class SqlCeCommand : IDisposable
     {
-        public SqlCeCommand() { CommandType = CommandType.Text; }
+        public SqlCeCommand() { CommandType = CommandType.Text; Parameters = new SqlCeParameterCollection(); }
         public SqlCeCommand(string commandText, SqlCeConnection connection) : this() { CommandText = commandText; Connection = connection; }
         public SqlCeConnection Connection { get; set; }
         public string CommandText { get; set; }
         public CommandType CommandType { get; set; }
         public int CommandTimeout { get; set; }
         public SqlCeTransaction Transaction { get; set; }
-        public SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
+        public SqlCeParameterCollection Parameters { get; private set; }
 
-        internal SqliteCommand Prepare()
+        SqlCeDialect.Statement Translate()
+        {
+            if (Connection == null || Connection.Inner == null)
+                throw new InvalidOperationException("The command needs an open connection.");
+            return SqlCeDialect.Translate(CommandText, Connection.Schema);
+        }
+
+        SqliteCommand Prepare(SqlCeDialect.Statement statement)
         {
             SqliteCommand cmd = Connection.Inner.CreateCommand();
-            cmd.CommandText = SqlCeDialect.Translate(CommandText);
-            if (Transaction != null) cmd.Transaction = Transaction.Inner;
-            SqlCeDialect.BindParameters(cmd, Parameters);
+            cmd.CommandText = statement.Sql;
+            List<SqlCeParameter> items = Parameters.Items;
+            for (int i = 0; i < items.Count; i++)
+                cmd.Parameters.Add(new SqliteParameter { Value = SqlCeDialect.BindValue(items[i].Value, statement.IsDateParameter(i)) });
             return cmd;
         }
 
         public int ExecuteNonQuery()
         {
-            try { using (SqliteCommand cmd = Prepare()) return cmd.ExecuteNonQuery(); }
-            catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
-        }
-
-        public object ExecuteScalar()
-        {
             try
             {
-                using (SqlCeDataReader reader = ExecuteReader())
-                    return reader.Read() && reader.FieldCount > 0 ? reader.GetValue(0) : null;
+                SqlCeDialect.Statement statement = Translate();
+                int rows;
+                using (SqliteCommand cmd = Prepare(statement)) rows = cmd.ExecuteNonQuery();
+                if (statement.Followup != null)
+                    using (SqliteCommand cmd = Connection.Inner.CreateCommand())
+                    {
+                        cmd.CommandText = statement.Followup;
+                        cmd.ExecuteNonQuery();
+                    }
+                if (statement.ChangesSchema) Connection.Schema = null;
+                return rows;
             }
             catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
         }
 
+        /// <summary>Null when the query gives no row, as in SQL CE.</summary>
+        public object ExecuteScalar()
+        {
+            using (SqlCeDataReader reader = ExecuteReader())
+                return reader.Read() ? reader[0] : null;
+        }
+
         public SqlCeDataReader ExecuteReader()
         {
-            try { return new SqlCeDataReader(Prepare()); }
+            try
+            {
+                SqlCeDialect.Statement statement = Translate();
+                using (SqliteCommand cmd = Prepare(statement))
+                using (SqliteDataReader reader = cmd.ExecuteReader())
+                    return new SqlCeDataReader(reader, statement);
+            }
             catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
         }
 
         public void Dispose() { }
     }
 
+    /// <summary>
+    /// Holds the whole result, read when the command runs, so an open reader keeps no lock on the
+    /// file and other connections can write meanwhile.
+    /// </summary>
     public class SqlCeDataReader : IDisposable
     {
-        readonly SqliteCommand _Command;
-        readonly SqliteDataReader _Reader;
+        readonly string[] _Names;
+        readonly Type[] _Types;
+        readonly List<object[]> _Rows = new List<object[]>();
+        int _Row = -1;
 
-        internal SqlCeDataReader(SqliteCommand command)
+        internal SqlCeDataReader(SqliteDataReader reader, SqlCeDialect.Statement statement)
         {
-            _Command = command;
-            _Reader = command.ExecuteReader();
+            _Names = new string[reader.FieldCount];
+            _Types = new Type[reader.FieldCount];
+            for (int i = 0; i < _Names.Length; i++)
+            {
+                _Names[i] = reader.GetName(i);
+                _Types[i] = SqlCeDialect.TypeOf(reader.GetDataTypeName(i)) ?? statement.ColumnType(i);
+            }
+            while (reader.Read())
+            {
+                object[] values = new object[_Names.Length];
+                for (int i = 0; i < values.Length; i++)
+                {
+                    values[i] = SqlCeDialect.ReadValue(reader.GetValue(i), _Types[i]);
+                    if (_Types[i] == null && values[i] != DBNull.Value) _Types[i] = values[i].GetType();
+                }
+                _Rows.Add(values);
+            }
         }
 
-        public bool Read() { return _Reader.Read(); }
-        public int FieldCount { get { return _Reader.FieldCount; } }
-        public bool IsClosed { get { return _Reader.IsClosed; } }
-        public string GetName(int ordinal) { return _Reader.GetName(ordinal); }
-        public int GetOrdinal(string name) { return _Reader.GetOrdinal(name); }
-        public Type GetFieldType(int ordinal) { return SqlCeDialect.FieldType(_Reader, ordinal); }
-        public object GetValue(int ordinal) { return SqlCeDialect.ReadValue(_Reader, ordinal); }
-        public object this[int ordinal] { get { return GetValue(ordinal); } }
-        public object this[string name] { get { return GetValue(_Reader.GetOrdinal(name)); } }
+        public bool Read() { return !IsClosed && ++_Row < _Rows.Count; }
+        public bool IsClosed { get; private set; }
+        public int FieldCount { get { return _Names.Length; } }
+        public string GetName(int ordinal) { return _Names[ordinal]; }
+        public Type GetFieldType(int ordinal) { return _Types[ordinal] ?? typeof(object); }
+        public object this[int ordinal] { get { return _Rows[_Row][ordinal]; } }
 
-        public void Close()
+        public object this[string name]
         {
-            if (!_Reader.IsClosed) _Reader.Close();
-            _Command.Dispose();
+            get
+            {
+                for (int i = 0; i < _Names.Length; i++)
+                    if (string.Equals(_Names[i], name, StringComparison.OrdinalIgnoreCase)) return this[i];
+                throw new IndexOutOfRangeException(name);
+            }
         }
 
+        public void Close() { IsClosed = true; }
         public void Dispose() { Close(); }
     }
 
-    public class SqlCeDataAdapter
+    public class SqlCeDataAdapter : IDisposable
     {
         readonly SqlCeCommand _Command;
         public SqlCeDataAdapter(SqlCeCommand command) { _Command = command; }
@@ -159,15 +214,21 @@ namespace System.Data.SqlServerCe
                 object[] values = new object[reader.FieldCount];
                 while (reader.Read())
                 {
-                    for (int i = 0; i < values.Length; i++) values[i] = reader.GetValue(i);
+                    for (int i = 0; i < values.Length; i++) values[i] = reader[i];
                     table.Rows.Add(values);
                 }
                 dataSet.Tables.Add(table);
                 return table.Rows.Count;
             }
         }
+
+        public void Dispose() { }
     }
 
+    /// <summary>
+    /// The file operations of SQL CE done the SQLite way: VACUUM INTO for Compact, VACUUM for
+    /// Shrink, integrity_check for Verify, and a copy of every readable row for Repair.
+    /// </summary>
     public class SqlCeEngine : IDisposable
     {
         public SqlCeEngine() { }
@@ -177,14 +238,51 @@ namespace System.Data.SqlServerCe
         public void CreateDatabase()
         {
             string file = SqlCeDialect.DataSource(LocalConnectionString);
-            if (IO.File.Exists(file)) throw new SqlCeException("The database file already exists. " + file, null);
+            if (File.Exists(file)) throw new SqlCeException("The database file already exists. " + file, null);
             SqlCeDialect.OpenFile(file, true).Dispose();
         }
 
-        public void Compact(string destConnectionString) { SqlCeDialect.CopyTo(LocalConnectionString, destConnectionString); }
-        public void Shrink() { SqlCeDialect.Vacuum(LocalConnectionString); }
-        public bool Verify() { return SqlCeDialect.Check(LocalConnectionString); }
-        public void Repair(string destConnectionString, RepairOption option) { SqlCeDialect.CopyTo(LocalConnectionString, destConnectionString); }
+        public void Compact(string destConnectionString)
+        {
+            string dest = NewFile(destConnectionString);
+            Run(connection => SqlCeDialect.Execute(connection, "VACUUM INTO " + SqlCeDialect.Quote(dest)));
+        }
+
+        public void Shrink() { Run(connection => SqlCeDialect.Execute(connection, "VACUUM")); }
+
+        public bool Verify()
+        {
+            using (SqliteConnection connection = SqlCeDialect.OpenFile(SqlCeDialect.DataSource(LocalConnectionString), false))
+            using (SqliteCommand cmd = new SqliteCommand("PRAGMA integrity_check", connection))
+            {
+                try { return "ok".Equals(cmd.ExecuteScalar()); }
+                catch (SqliteException) { return false; }
+            }
+        }
+
+        /// <summary>Both options keep every row that can still be read and leave out the rest.</summary>
+        public void Repair(string destConnectionString, RepairOption option)
+        {
+            string dest = NewFile(destConnectionString);
+            Run(connection => SqlCeDialect.CopyReadableRows(connection, dest));
+        }
+
         public void Dispose() { }
+
+        string NewFile(string connectionString)
+        {
+            string file = SqlCeDialect.DataSource(connectionString);
+            if (File.Exists(file)) throw new SqlCeException("The destination database file already exists. " + file, null);
+            return file;
+        }
+
+        void Run(Action<SqliteConnection> work)
+        {
+            using (SqliteConnection connection = SqlCeDialect.OpenFile(SqlCeDialect.DataSource(LocalConnectionString), false))
+            {
+                try { work(connection); }
+                catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
+            }
+        }
     }
 }

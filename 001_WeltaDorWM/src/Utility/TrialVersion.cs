@@ -194,7 +194,7 @@ namespace WeltaDor.WM.Utility
 		}
 
 		/// <summary>
-		/// Expects ProductKey to hold either "user|name|key|number" (written by
+		/// Expects EncryptedKey to hold either "user|name|key|number" (written by
 		/// About.RegisterProduct) or "date|installdate".
 		/// </summary>
 		public bool ValidateWithRPN()
@@ -204,10 +204,6 @@ namespace WeltaDor.WM.Utility
 			try
 			{
 				value = _EncryptedKey;
-
-				// createNew is true, so a missing subkey and value are created with an empty value
-				// on first run.
-				value = RegEdit.GetValue(RegEdit.RegistryKey.CURRENT_USER, _RegistrySubKey, "ProductKey", "", true);
 
 				if ((!value.Equals("")) && (!value.Equals("Trial")))
 				{

@@ -17,6 +17,24 @@ namespace QuaraVik
 {
     static class Common
     {
+        // The device screens name these; the values are the desktop enums' own.
+        internal enum RecTypeEnum
+        {
+            Withdrawal = TransactionType.Debit,
+            Deposit = TransactionType.Credit
+        }
+
+        internal enum BudgetTypeEnum
+        {
+            Expense = BudgetType.Expense,
+            Income = BudgetType.Income
+        }
+
+        internal enum BudgetPeriodEnum
+        {
+            Monthly = BudgetPeriod.One_month
+        }
+
         /// <summary>
         /// The enum name is shown with underscores turned into spaces, so a member named like
         /// Credit_Card reads "Credit Card". An ID with no matching member comes out as its number.
@@ -203,7 +221,7 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// Overwrites any existing file. The name must contain a backslash, because the folder part
+        /// Overwrites any existing file. The name must contain a '\' or '/', because the folder part
         /// is taken before the last one. Without it Substring throws and the method returns false.
         /// Missing folders are created first.
         /// </summary>
@@ -213,7 +231,7 @@ namespace QuaraVik
 
             try
             {
-                string path = sFileName.Substring(0, sFileName.LastIndexOf("\\"));
+                string path = sFileName.Substring(0, sFileName.LastIndexOfAny(new char[] { '\\', '/' }));
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
@@ -408,15 +426,14 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// The folder becomes the ODBC data source and the file name becomes the table, so the path
-        /// must contain a backslash. Rows are added to ds, which is created when null.
+        /// Reads the file as the text driver does: the first row gives the column names, each later
+        /// row a row of text values, and the file name becomes the table. Rows are added to ds, which
+        /// is created when null.
         /// </summary>
         public static void ReadCSVFile(string csvFileName, ref DataSet ds)
         {
-            string fullPath = csvFileName.Substring(0, csvFileName.LastIndexOf(@"\") + 1);
-            string fileName = csvFileName.Substring(csvFileName.LastIndexOf(@"\") + 1);
+            string fileName = csvFileName.Substring(csvFileName.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 
-            string connectionString = "Driver={Microsoft Text Driver (*.txt; *.csv)};Dbq=" + fullPath + ";Extensions=csv,txt";
             try
             {
                 if (ds == null)
@@ -424,13 +441,13 @@ namespace QuaraVik
                     ds = new DataSet();
                 }
 
-                OdbcConnection objConnection = new OdbcConnection(connectionString);
-                objConnection.Open();
-                OdbcCommand objCommand = new OdbcCommand(string.Format("select * from [{0}]", fileName), objConnection);
-                OdbcDataAdapter objAdapter = new OdbcDataAdapter(objCommand);
-                objAdapter.Fill(ds);
-                objCommand.Dispose();
-                objConnection.Close();
+                DataTable table = ds.Tables.Add(fileName);
+                using (Microsoft.VisualBasic.FileIO.TextFieldParser parser = new Microsoft.VisualBasic.FileIO.TextFieldParser(csvFileName))
+                {
+                    parser.SetDelimiters(",");
+                    foreach (string name in parser.ReadFields()) table.Columns.Add(name);
+                    while (!parser.EndOfData) table.Rows.Add(parser.ReadFields());
+                }
             }
             catch (Exception e)
             {

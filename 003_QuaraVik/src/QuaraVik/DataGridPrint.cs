@@ -224,10 +224,12 @@ namespace QuaraVik
                 // use ItemStyle and even rows use AlternatingItemStyle.
                 bool alternate = false;
 
-                // Every row is exported, including the new-row placeholder when the grid allows
-                // adding rows.
+                // Every row shown is exported, including the new-row placeholder when the grid
+                // allows adding rows; hidden rows (such as unticked subtotals) are left out.
                 foreach (DataGridViewRow dataRow in dataGrid.Rows)
                 {
+                    if (!dataRow.Visible)
+                        continue;
                     htmlData.Append(string.Format("<TR class=\"{0}\" >\r\n", alternate ? "AlternatingItemStyle" : "ItemStyle"));
 
                     foreach (DataGridViewColumn dataColumn in dataGrid.Columns)

@@ -17,7 +17,7 @@ namespace QuaraVik
         public const string SellingWebsite = "www.weltador.example";
         public const string ContactEmail = WeltaDor.WM.Information.CompanyEmail;
         public const int TrialDays = 30;
-        public const string RPNString = "key 31 * c + i 7 * + 65521 %";
+        public const string RPNString = "65521 key 31 * c + i 7 * + %";
         public const string DefaultUserName = "admin";
         public const int StartingAcctID = 10000;
         /// <summary>

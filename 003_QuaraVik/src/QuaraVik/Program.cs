@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using WeltaDor.WM.Utility;  //Added for License validation.
 using System.Diagnostics;
+using QuaraVik.DataMgr;
 
 namespace QuaraVik
 {
@@ -103,5 +106,209 @@ namespace QuaraVik
 
             return bFullVersion;
         }
+
+        #region Device screens
+        // The screens of the Windows Mobile version share these settings and steps.
+        internal static readonly Color COLOR_DEBIT = Color.Red;
+        internal static readonly Color COLOR_CREDIT = Color.Green;
+        internal static bool ReloadAcct;
+        internal static bool ReloadPayee;
+        internal static bool ReloadCategory;
+        internal static bool CheckForSchedules;
+        /// <summary>
+        /// Raised by frmMain's inactivity timer; the next screen to arrive asks for the password.
+        /// </summary>
+        internal static bool Authenticate;
+
+        internal static string DBPath
+        {
+            get { return GlobalVariable.DatabasePath + GlobalVariable.ApplicationShortName + ".dat"; }
+        }
+
+        /// <summary>
+        /// A new database with its default rows, made in the temporary folder to be copied.
+        /// </summary>
+        internal static string TempDB
+        {
+            get
+            {
+                string tempDB = GlobalVariable.TempPath + GlobalVariable.ApplicationShortName + ".tmp";
+                File.Delete(tempDB);
+                Database databaseMgr = new Database(tempDB);
+                try
+                {
+                    databaseMgr.Create(tempDB);
+                }
+                finally
+                {
+                    databaseMgr.Dispose();
+                }
+                return tempDB;
+            }
+        }
+
+        internal static int InactiveTimeout
+        {
+            get { return RegistryRead.GetAppTimeOut(); }
+        }
+
+        internal static bool ShowCurrentBalance
+        {
+            get { return !RegistryRead.IsShowClearedBalance(); }
+            set { RegistryRead.SetShowClearedBalance(!value); }
+        }
+
+        internal static SortType TransSort
+        {
+            get { return RegistryRead.GetTransSort(); }
+            set { RegistryRead.SetTransSort(value); }
+        }
+
+        internal static bool IsPasswordSet
+        {
+            get { return GetPassword() != string.Empty; }
+        }
+
+        internal static DialogResult ShowForm(Form owner, Form form)
+        {
+            Cursor.Current = Cursors.Default;
+            return (owner == null) ? form.ShowDialog() : form.ShowDialog(owner);
+        }
+
+        /// <summary>
+        /// A screen is active again: the inactivity count stops, and after a time-out the password
+        /// is asked before the screen can be used.
+        /// </summary>
+        internal static void ArrivingForm(Form form)
+        {
+            frmMain main = GetMainForm();
+            if (main != null && main.TimerType == frmMain.TimerTypeConstants.InactiveTimer)
+                main.timer1.Enabled = false;
+
+            if (Authenticate)
+            {
+                Authenticate = false;
+                if (!IsAuthenticated(string.Empty, false, form))
+                    form.DialogResult = DialogResult.Abort;
+            }
+        }
+
+        /// <summary>
+        /// A screen lost the focus: frmMain starts counting InactiveTimeout ticks.
+        /// </summary>
+        internal static void LeavingForm(Form form)
+        {
+            frmMain main = GetMainForm();
+            if (main == null)
+                return;
+            main.InactiveElapsedCount = 0;
+            main.TimerType = frmMain.TimerTypeConstants.InactiveTimer;
+            main.timer1.Enabled = true;
+        }
+
+        internal static void SetFont(FontSize fontSize, Control control)
+        {
+            float size = (fontSize == FontSize.Large) ? 10F : ((fontSize == FontSize.Medium) ? 9F : 8F);
+            control.Font = new Font(control.Font.FontFamily, size, control.Font.Style);
+        }
+
+        /// <summary>
+        /// True when no password is set or the one typed matches the stored one.
+        /// </summary>
+        internal static bool IsAuthenticated(string message, bool isStartup, Form owner)
+        {
+            string password = GetPassword();
+            if (password == string.Empty)
+                return true;
+
+            frmLogin login = new frmLogin();
+            login.Username = GlobalVariable.DefaultUserName;
+            login.Password = password;
+            if (message != string.Empty)
+                login.Text = message;
+            bool authenticated = ShowForm(owner, login) == DialogResult.OK;
+            login.Dispose();
+            return authenticated;
+        }
+
+        internal static bool IsAuthenticated(string message, Form owner)
+        {
+            return IsAuthenticated(message, false, owner);
+        }
+
+        /// <summary>
+        /// Posts the due automatic schedules and lists the manual ones that are due.
+        /// </summary>
+        internal static void CheckSchedules(Form owner)
+        {
+            SchedTransfer schedTransferMgr = new SchedTransfer();
+            try
+            {
+                schedTransferMgr.ProcessPendingSchedules(1);
+                CheckForSchedules = false;
+                if (schedTransferMgr.GetPendingScheduleTransfersCount(0) > 0)
+                {
+                    frmScheduleSummary pastDue = new frmScheduleSummary(owner, -1, frmScheduleSummary.DisplayTypeConstants.PastDueList);
+                    ShowForm(owner, pastDue);
+                    pastDue.Dispose();
+                }
+            }
+            finally
+            {
+                schedTransferMgr.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Verifies the database, repairs it when needed and recalculates the balances.
+        /// </summary>
+        internal static bool VerifyDb()
+        {
+            Database databaseMgr = new Database();
+            Account accountMgr = null;
+            try
+            {
+                if (!databaseMgr.Verify())
+                    databaseMgr.Repair(false);
+                accountMgr = new Account();
+                accountMgr.RecalculateBalance();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, GlobalVariable.ApplicationShortName, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                return false;
+            }
+            finally
+            {
+                databaseMgr.Dispose();
+                if (accountMgr != null)
+                    accountMgr.Dispose();
+            }
+        }
+
+        private static string GetPassword()
+        {
+            Users userMgr = new Users();
+            try
+            {
+                UserRecord userInfo = new UserRecord();
+                userMgr.GetRow(ref userInfo, GlobalVariable.DefaultUserName);
+                return (userInfo.Password == null) ? string.Empty : userInfo.Password;
+            }
+            finally
+            {
+                userMgr.Dispose();
+            }
+        }
+
+        private static frmMain GetMainForm()
+        {
+            foreach (Form form in Application.OpenForms)
+                if (form is frmMain)
+                    return (frmMain)form;
+            return null;
+        }
+        #endregion
     }
 }

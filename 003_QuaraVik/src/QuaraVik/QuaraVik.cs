@@ -209,6 +209,15 @@ namespace QuaraVik
         Desc
     }
 
+    /// <summary>
+    /// Fixed IDs that stand for something other than a table row: TXNCAT_SPLIT is the category
+    /// of a split transaction.
+    /// </summary>
+    internal enum TableConstEnum
+    {
+        TXNCAT_SPLIT = -1
+    }
+
     internal enum TransactionType
     {
         Debit = 1,

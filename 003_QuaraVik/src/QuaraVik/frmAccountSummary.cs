@@ -76,6 +76,15 @@ namespace QuaraVik
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The device screens open the list owned by the screen they come from.
+        /// </summary>
+        public frmAccountSummary(Form parentForm)
+            : this()
+        {
+            this.Owner = parentForm;
+        }
+
         //Form overrides dispose to clean up the component list.
         protected override void Dispose(bool disposing)
         {
@@ -767,8 +776,8 @@ namespace QuaraVik
                     dataGrid.ClearSelection();
                     dataGrid.Rows[_CurrentRow].Selected = true;
                     // CurrentCell must be a visible cell, and column 0 (AcctID) is hidden, so the
-                    // first displayed column is used.
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    // first displayed column (the group name) is used.
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.AcctGrpName];
                 }
 
                 // Rows and columns come back visible on every load, so the checkbox choices are
@@ -1027,7 +1036,7 @@ namespace QuaraVik
                     this._CurrentRow = hti.RowIndex;
                     this.dataGrid.ClearSelection();
                     this.dataGrid.Rows[this._CurrentRow].Selected = true;
-                    this.dataGrid.CurrentCell = this.dataGrid.Rows[this._CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    this.dataGrid.CurrentCell = this.dataGrid.Rows[this._CurrentRow].Cells[(int)gridMapping.AcctGrpName];
                 }
             }
         }

@@ -133,6 +133,14 @@ namespace QuaraVik
         {
             try
             {
+                // The splash builds its form on its own thread; the wait lets it exist before the
+                // first SetStatus.
+                if (GlobalVariable.ShowSplash)
+                {
+                    WeltaDor.WM.Forms.Splash.Start(this, GlobalVariable.ApplicationName, Assembly.GetExecutingAssembly().GetName().Version.ToString());
+                    System.Threading.Thread.Sleep(SPLASH_WAIT_TIME);
+                }
+
                 if (GlobalVariable.ShowSplash)
                     this.Refresh();
 
@@ -320,8 +328,8 @@ namespace QuaraVik
 
         /// <summary>
         /// Reads the mode again from GlobalVariable.IsIntegrated on every call, so _IsIntegrated
-        /// follows Settings changes. Save to Device needs authentication and ActiveSync in either
-        /// mode.
+        /// follows Settings changes. The device menus stay off while no device is connected; Save to
+        /// Device needs authentication too, in either mode.
         /// </summary>
         private void EnableDeviceControls(Boolean enable)
         {            
@@ -332,6 +340,7 @@ namespace QuaraVik
             if (_IsIntegrated && _DeviceInfo.IsDatabaseExists)
                 tbrDeviceInfo.Text = String.Format("{0}\n{1}", _DeviceInfo.Make, _DeviceInfo.Name);
 
+            enable = enable && (m_rapi != null) && m_rapi.Connected;
             mnuOpenFromDevice.Enabled = enable && _IsIntegrated;
             mnuSaveToDevice.Enabled = enable && _IsAuthenticated && _IsActiveSyncInstalled;
             tbrSaveToDevice.Enabled = enable && _IsAuthenticated && _IsActiveSyncInstalled;
@@ -570,7 +579,7 @@ namespace QuaraVik
 
                 if (processIt)
                 {
-                    String databaseFullname = (_IsIntegrated) ? _DeviceInfo.DatabaseFullnameInDesktop : GlobalVariable.DatabaseName;
+                    String databaseFullname = (_IsIntegrated) ? _DeviceInfo.DatabaseFullnameInDesktop : GlobalVariable.DatabaseFullname;
                     if (File.Exists(databaseFullname))
                     {
                         // The device file is copied to a ".bak" beside it before being
@@ -597,7 +606,7 @@ namespace QuaraVik
                     }
                     else
                     {
-                        message = String.Format("Database [{0}] does not exist.\n", _DeviceInfo.DatabaseFullnameInDesktop);
+                        message = String.Format("Database [{0}] does not exist.\n", databaseFullname);
                         throw new Exception(message);
                     }
                 }
@@ -1172,9 +1181,9 @@ namespace QuaraVik
             {
                 // Integrated mode opens only the local working copy under ApplicationPath; without
                 // it nothing is loaded.
-                databaseName = _DeviceInfo.DatabaseNameInDesktop;
+                databaseName = _DeviceInfo.DatabaseFullnameInDesktop;
 
-                if (!File.Exists(GlobalVariable.ApplicationPath + databaseName))
+                if (!File.Exists(databaseName))
                 {
                     GlobalVariable.IsIntegrated = _IsIntegrated;
                     return false;

@@ -422,8 +422,8 @@ namespace QuaraVik
                     dataGrid.ClearSelection();
                     dataGrid.Rows[_CurrentRow].Selected = true;
                     // Column 0 (PayeeID) is hidden, and a hidden cell cannot become CurrentCell,
-                    // so the first displayed column is used instead.
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    // so the first displayed column (the name) is used instead.
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.PayeeName];
                 }
             }
 
@@ -552,7 +552,7 @@ namespace QuaraVik
                         _CurrentRow = _hti.RowIndex;
                         dataGrid.ClearSelection();
                         dataGrid.Rows[_CurrentRow].Selected = true;
-                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.PayeeName];
                     }
                 }
             }

@@ -1366,7 +1366,8 @@ namespace QuaraVik
 
                 try
                 {
-                    GetTxnInfo(ref txnID, ref acctID, ref acctName, ref IsChild, ref txnCatID);
+                    if (!GetTxnInfo(ref txnID, ref acctID, ref acctName, ref IsChild, ref txnCatID))
+                        return;
 
                     // A transfer child cannot be edited directly, but the user may open the parent
                     // instead. The parent is opened with the row's TxnCatID as the account ID. The
@@ -1411,7 +1412,8 @@ namespace QuaraVik
             if (dataGrid.Rows.Count > 0)
             {
 
-                GetTxnInfo(ref txnID, ref intAcctID, ref strAcctName, ref IsChild, ref intCatID);
+                if (!GetTxnInfo(ref txnID, ref intAcctID, ref strAcctName, ref IsChild, ref intCatID))
+                    return;
 
                 if (IsChild)
                 {

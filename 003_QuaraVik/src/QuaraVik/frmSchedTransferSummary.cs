@@ -919,6 +919,7 @@ namespace QuaraVik
 
 				lblDrTotal.Text = DrTotal.ToString("N");
 				lblCrTotal.Text = CrTotal.ToString("N");
+				lblBalTotal.Text = (CrTotal - DrTotal).ToString("N");
 
 				dataGrid.Select();
 
@@ -936,8 +937,8 @@ namespace QuaraVik
 					dataGrid.ClearSelection();
 					dataGrid.Rows[_CurrentRow].Selected = true;
 					// SchID is a hidden column, and the grid cannot make a hidden cell current.
-					// The first displayed column is used instead.
-					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+					// The first visible column (Next Due) is used instead.
+					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.SchNextDate];
 				}
 
 				// The text boxes are rewritten with the values actually used, so an unparsable
@@ -999,7 +1000,7 @@ namespace QuaraVik
 					_CurrentRow = hitTest.RowIndex;
 					dataGrid.ClearSelection();
 					dataGrid.Rows[_CurrentRow].Selected = true;
-					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.SchNextDate];
 				}
 			}
 
@@ -1035,9 +1036,18 @@ namespace QuaraVik
 		#region Public Method
 		public void Open2Add()
 		{
+			// A new schedule belongs to the account chosen under Options; it has no account picker.
+			int acctID = (cboAcct.SelectedIndex > 0) ? (int)((ListItem)cboAcct.SelectedItem).Value : _AcctID;
+			if (acctID == 0)
+			{
+				MessageBox.Show("Please choose the account of the new schedule under Options.", "New",
+					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
+
 		    frmSchedTransferDetail f = new frmSchedTransferDetail();
 			f.SchID = 0;
-			f.AcctID = _AcctID;
+			f.AcctID = acctID;
 			f.AcctName = "";
 
 			f.ShowDialog(this);

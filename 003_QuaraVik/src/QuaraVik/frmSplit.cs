@@ -589,7 +589,7 @@ namespace QuaraVik
 			foreach(OwnerDrawnListItem odItem in custListBox.Items)
 			{
 				//if id is valid, write the entry to the list
-				QuaraVik.DataMgr.TxnSplitRecord sr;
+				QuaraVik.DataMgr.TxnSplitRecord sr = new QuaraVik.DataMgr.TxnSplitRecord();
 				// Blank rows are added with Tag 0, so a Tag of null only comes from a row that was
 				// never given one; such rows count as category 0 here but are still skipped below.
 				sr.TxnCatID = Convert.ToInt32(((odItem.Tag != null) ? odItem.Tag : 0));

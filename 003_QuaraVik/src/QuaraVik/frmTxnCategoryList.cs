@@ -251,8 +251,8 @@ namespace QuaraVik
           dataGrid.ClearSelection();
           dataGrid.Rows[_CurrentRow].Selected = true;
           // Column 0 holds the hidden TxnCatID, and a hidden cell cannot become the current cell,
-          // so the first displayed column is used instead.
-          dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+          // so the first displayed column (the name) is used instead.
+          dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.TxnCatName];
         }
       }
       catch (Exception ex)
@@ -400,7 +400,7 @@ namespace QuaraVik
           _CurrentRow = hti.RowIndex;
           dataGrid.ClearSelection();
           dataGrid.Rows[_CurrentRow].Selected = true;
-          dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+          dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.TxnCatName];
         }
       }
     }

@@ -13,6 +13,15 @@ namespace QuaraVik.DataMgr {
 	/// </summary>
 	class TxnMaster : BaseCommon, IDisposable 
     {
+        /// <summary>
+        /// TxnTypeID as the device screens name it: 1 takes money out, 2 puts it in.
+        /// </summary>
+        internal enum TXN_TYPE
+        {
+            Withdrawal = TransactionType.Debit,
+            Deposit = TransactionType.Credit
+        }
+
         #region Class Variables
         //
         // class variables
