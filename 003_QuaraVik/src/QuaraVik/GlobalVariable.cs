@@ -42,7 +42,7 @@ namespace QuaraVik
 
         public static string ApplicationPath
         {
-            get { return AppDomain.CurrentDomain.BaseDirectory; }
+            get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar; }
         }
 
         public static string DatabasePath

@@ -259,7 +259,6 @@ namespace QuaraVik
             this.nudRepeatUntil.Name = "nudRepeatUntil";
             this.nudRepeatUntil.Size = new Size(70, 20);
             this.nudRepeatUntil.TabIndex = 26;
-            this.nudRepeatUntil.TextAlign = HorizontalAlignment.Right;
             // 
             // chkAutomatic
             // 

@@ -655,12 +655,13 @@ namespace QuaraVik
 			mnuPopup.Items.AddRange(new ToolStripItem[] { mnuNew, mnuEdit, mnuDelete, 
                 mnuSep1, mnuProcess, mnuSkip, mnuSep2, mnuRefresh });
 
-			// The menu is attached per column rather than to the grid itself. Columns added after
-			// this loop get no menu.
+			// The menu is attached per column, and to the grid itself for runtimes that do not show
+			// column menus.
 			foreach (DataGridViewColumn dgc in dataGrid.Columns)
 			{
 				dgc.ContextMenuStrip = mnuPopup;
 			}
+			dataGrid.ContextMenuStrip = mnuPopup;
 
 		}
 

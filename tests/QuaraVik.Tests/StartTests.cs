@@ -1,0 +1,123 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using WeltaDor.WM.Utility;
+using Xunit;
+
+namespace QuaraVik.Tests
+{
+    [Collection("Database")]
+    public class StartTests
+    {
+        [Fact]
+        public void TrialStartsCountsDownAndExpires()
+        {
+            string saved = StoredKey();
+            try
+            {
+                // A fresh install starts the trial and stores its date.
+                Store("");
+                Assert.Contains(GlobalVariable.TrialDays + " day(s) remaining", Start(true));
+                Assert.Equal("date|" + DateTime.Today.ToShortDateString(), Crypto.Decrypt(StoredKey()));
+
+                Store(Crypto.Encrypt("date|" + DateTime.Today.AddDays(-10).ToShortDateString()));
+                Assert.Contains((GlobalVariable.TrialDays - 10) + " day(s) remaining", Start(true));
+
+                // Expired and not registered in the About box: the program does not start.
+                Store(Crypto.Encrypt("date|" + DateTime.Today.AddDays(-GlobalVariable.TrialDays - 1).ToShortDateString()));
+                Assert.Contains("expired", Start(false));
+            }
+            finally
+            {
+                Store(saved);
+            }
+        }
+
+        [Fact]
+        public void WrongKeyIsRefused()
+        {
+            string saved = StoredKey();
+            using (frmAbout about = new frmAbout(true))
+            {
+                about.Show();
+                about.Controls.Find("txtUserName", true)[0].Text = "Jane Doe";
+                // Above the formula's modulus, so no name has this key.
+                about.Controls.Find("txtProductKey", true)[0].Text = "99999";
+                Dismissing(((Button)about.Controls.Find("cmdRegister", true)[0]).PerformClick);
+                Assert.False(about.IsRegistered);
+            }
+            Assert.Equal(saved, StoredKey());
+        }
+
+        [Fact]
+        public void LoginAcceptsOnlyTheStoredPassword()
+        {
+            using (frmLogin login = new frmLogin())
+            {
+                login.Username = GlobalVariable.DefaultUserName;
+                login.Password = "secret";
+                login.Show();
+                Button ok = (Button)login.Controls.Find("cmdOK", true)[0];
+                login.Controls.Find("txtPassword", true)[0].Text = "Secret";
+                Dismissing(ok.PerformClick);
+                Assert.Equal(DialogResult.None, login.DialogResult);
+                login.Controls.Find("txtPassword", true)[0].Text = "secret";
+                ok.PerformClick();
+                Assert.Equal(DialogResult.OK, login.DialogResult);
+            }
+        }
+
+        /// <summary>
+        /// Runs the start's licence check as Program.Main does and returns the About box's message.
+        /// </summary>
+        private static string Start(bool expectedToStart)
+        {
+            bool started = false;
+            string message = Dismissing(delegate { started = Program.ValidateProduct(false); });
+            Assert.Equal(expectedToStart, started);
+            return message;
+        }
+
+        private static string StoredKey()
+        {
+            return Common.GetRegistryValue(Registry.CurrentUser, GlobalVariable.RegistrySubKey, "ProductKey", string.Empty, false);
+        }
+
+        private static void Store(string value)
+        {
+            Common.SetRegistryValue(Registry.CurrentUser, GlobalVariable.RegistrySubKey, "ProductKey", value, true);
+        }
+
+        /// <summary>
+        /// Runs action while closing the About box and message boxes it opens as they show;
+        /// returns the About box's message.
+        /// </summary>
+        private static string Dismissing(MethodInvoker action)
+        {
+            string message = null;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form f in new ArrayList(Application.OpenForms))
+                    if (f.Modal && f.Visible && (f is frmAbout || f.GetType().Name.Contains("MessageBox")))
+                    {
+                        if (f is frmAbout)
+                            message = f.Controls.Find("lblMessage", true)[0].Text;
+                        f.Close();
+                    }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return message;
+        }
+    }
+}
