@@ -3,5 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build QuaraVik.sln
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 cd bin/tests
-MONO_IOMAP=all xvfb-run -a mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" QuaraVik.Tests.dll -noshadow
+# The tests keep their settings in a registry of their own, not in the user's.
+HOME=$(mktemp -d) MONO_IOMAP=all xvfb-run -a mono "$runner" QuaraVik.Tests.dll -noshadow

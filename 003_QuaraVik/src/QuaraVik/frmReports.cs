@@ -146,6 +146,7 @@ namespace QuaraVik
             {
                 d.ContextMenuStrip = mnuPopup;
             }
+            dataGrid.ContextMenuStrip = mnuPopup;
         }
 
         /// <summary>
@@ -1473,7 +1474,7 @@ namespace QuaraVik
                     dataGrid.Rows[_CurrentRow].Selected = true;
                     // The current cell is placed in the first displayed column, so making it
                     // current does not scroll the grid sideways.
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
             }
         }
@@ -1563,8 +1564,8 @@ namespace QuaraVik
                     break;
             }
 
-            dtpFromDate.Text = fromDate.ToString();
-            dtpToDate.Text = toDate.ToString();
+            dtpFromDate.Text = fromDate.ToString("d");
+            dtpToDate.Text = toDate.ToString("d");
 
             return true;
         }

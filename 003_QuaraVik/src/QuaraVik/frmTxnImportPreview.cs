@@ -644,7 +644,7 @@ namespace QuaraVik
 					// The first grid column (TxnID) is hidden, and WinForms throws when
 					// CurrentCell is set to a hidden cell, so the first displayed column is used
 					// instead.
-					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+					dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
 				}
 				else
 				{

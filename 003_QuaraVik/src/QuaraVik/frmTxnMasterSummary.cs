@@ -223,6 +223,7 @@ namespace QuaraVik
             {
                 col.ContextMenuStrip = mnuPopup;
             }
+            dataGrid.ContextMenuStrip = mnuPopup;
         }
 
         private void InitializeDataGrid()
@@ -473,7 +474,7 @@ namespace QuaraVik
                     dataGrid.Rows[_CurrentRow].Selected = true;
                     // Uses the first displayed column so the horizontal scroll position is kept,
                     // and so that no hidden column becomes the current cell.
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
 
                 // Writes the amounts back in "N" format, so a bad entry or an unchecked range
@@ -533,7 +534,7 @@ namespace QuaraVik
                         // menu still opens.
                         if (dataGrid.Rows.Count == 1) return;
                         _CurrentRow = 1;                                                
-                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];                        
+                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];                        
                     }
                     
                     dataGrid.ClearSelection();
@@ -553,7 +554,7 @@ namespace QuaraVik
                         mnu.Text = "&Clear";
                     }
 
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
             }
         }
@@ -603,7 +604,7 @@ namespace QuaraVik
                     if (txnID.Equals(0))
                     {
                         _CurrentRow = 1;
-                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                     }
                                        
                     dataGrid.Rows[_CurrentRow].Selected = true;
@@ -654,7 +655,7 @@ namespace QuaraVik
                 if (txnID.Equals(0))
                 {
                     _CurrentRow = 1;
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
                 dataGrid.ClearSelection();
                 dataGrid.Rows[_CurrentRow].Selected = true;
@@ -801,7 +802,7 @@ namespace QuaraVik
                 if (txnID.Equals(0))
                 {
                     _CurrentRow = 1;
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
 
                 dataGrid.ClearSelection();
@@ -851,7 +852,7 @@ namespace QuaraVik
                 if (txnID.Equals(0))
                 {
                     _CurrentRow = 1;
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedScrollingColumnIndex];
                 }
 
                 dataGrid.ClearSelection();
