@@ -262,6 +262,13 @@ namespace QuaraVik
             // set ProcessStartInfo of the Process 
             runProcess.StartInfo.FileName = filename;
 
+            // Mono on Linux tries to run a document it is given, so the desktop's opener opens it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                runProcess.StartInfo.FileName = "xdg-open";
+                runProcess.StartInfo.Arguments = String.Format("\"{0}\"", filename);
+            }
+
             // Shell Execution
             runProcess.StartInfo.UseShellExecute = true;
 

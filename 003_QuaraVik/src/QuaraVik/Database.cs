@@ -885,17 +885,18 @@ namespace QuaraVik
         public void Compact()
         {
             SqlCeEngine engine = null;
-            // The file paths use GlobalVariable.DatabaseName, whichever constructor was used. The
-            // connection string, however, comes from the constructor.
+            // The file paths use GlobalVariable.DatabaseFullname, whichever constructor was used.
+            // The connection string, however, comes from the constructor.
             string arcDatabaseName = GlobalVariable.DatabaseName;
+            string databasePath = GlobalVariable.DatabaseFullname.Substring(0, GlobalVariable.DatabaseFullname.Length - arcDatabaseName.Length);
             string compactDatabaseName = "QuaraVik_Compact.dat";
             try
             {
-                // DatabasePath is joined to file names by plain concatenation, so it must already
-                // end with a directory separator.
-                if (File.Exists(GlobalVariable.DatabasePath + compactDatabaseName))
+                // databasePath is the open database's folder, ending with its separator, and is
+                // joined to file names by plain concatenation.
+                if (File.Exists(databasePath + compactDatabaseName))
                 {
-                    File.Delete(GlobalVariable.DatabasePath + compactDatabaseName);
+                    File.Delete(databasePath + compactDatabaseName);
                 }
 
                 // The target connection string is built by text replacement. It only points at the
@@ -908,8 +909,8 @@ namespace QuaraVik
 
                 // The overwrite flag is needed because the database file always exists at this
                 // point.
-                File.Copy(GlobalVariable.DatabasePath + compactDatabaseName, GlobalVariable.DatabasePath + arcDatabaseName, true);
-                File.Delete(GlobalVariable.DatabasePath + compactDatabaseName);
+                File.Copy(databasePath + compactDatabaseName, databasePath + arcDatabaseName, true);
+                File.Delete(databasePath + compactDatabaseName);
             }
             catch (Exception e)
             {
@@ -956,6 +957,7 @@ namespace QuaraVik
         {
             SqlCeEngine engine = null;
             string arcDatabaseName = GlobalVariable.DatabaseName;
+            string databasePath = GlobalVariable.DatabaseFullname.Substring(0, GlobalVariable.DatabaseFullname.Length - arcDatabaseName.Length);
             string repairDatabaseName = "QuaraVik_Repair.dat";
             try
             {
@@ -965,9 +967,9 @@ namespace QuaraVik
                 {
                     // The engine needs a destination file that does not exist yet, so any file
                     // left by an earlier run is removed.
-                    if (File.Exists(GlobalVariable.DatabasePath + repairDatabaseName))
+                    if (File.Exists(databasePath + repairDatabaseName))
                     {
-                        File.Delete(GlobalVariable.DatabasePath + repairDatabaseName);
+                        File.Delete(databasePath + repairDatabaseName);
                     }
 
                     // Same text replacement as in Compact. It depends on _ConnectionString
@@ -978,12 +980,12 @@ namespace QuaraVik
                     // file. That file then replaces the database file.
                     engine.Repair(repairConnectionString, RepairOption.RecoverCorruptedRows);
 
-                    File.Copy(GlobalVariable.DatabasePath + repairDatabaseName, GlobalVariable.DatabasePath + arcDatabaseName, true);
-                    if (File.Exists(GlobalVariable.DatabasePath + repairDatabaseName))
+                    File.Copy(databasePath + repairDatabaseName, databasePath + arcDatabaseName, true);
+                    if (File.Exists(databasePath + repairDatabaseName))
                     {
                         // The repair file must be gone before the second pass below, which writes
                         // to the same name.
-                        File.Delete(GlobalVariable.DatabasePath + repairDatabaseName);
+                        File.Delete(databasePath + repairDatabaseName);
                     }
 
                     // The optional second pass runs on the file already fixed by the first pass,
@@ -992,10 +994,10 @@ namespace QuaraVik
                     {
                         engine.Repair(repairConnectionString, RepairOption.DeleteCorruptedRows);
 
-                        File.Copy(GlobalVariable.DatabasePath + repairDatabaseName, GlobalVariable.DatabasePath + arcDatabaseName, true);
-                        if (File.Exists(GlobalVariable.DatabasePath + repairDatabaseName))
+                        File.Copy(databasePath + repairDatabaseName, databasePath + arcDatabaseName, true);
+                        if (File.Exists(databasePath + repairDatabaseName))
                         {
-                            File.Delete(GlobalVariable.DatabasePath + repairDatabaseName);
+                            File.Delete(databasePath + repairDatabaseName);
                         }
                     }
                 }

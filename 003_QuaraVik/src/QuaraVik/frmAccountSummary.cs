@@ -1149,9 +1149,8 @@ namespace QuaraVik
 
         private void frmAccountSummary_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Tells the MDI container that this child is closing, through the same Parent.Parent
-            // chain used elsewhere.
-            Common.ChildIsClosing((Form)this.Parent.Parent);
+            // Tells the MDI container that this child is closing.
+            Common.ChildIsClosing(this.MdiParent);
         }
 
         // 2008/04/06 - Toggle the sub-total lines based upon the checkbox

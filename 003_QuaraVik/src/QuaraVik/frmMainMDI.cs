@@ -868,15 +868,15 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// Only the file name part of the chosen path is used, e.g. "C:\Data\Copy.dat" gives
-        /// "Copy.dat". If it matches the open database's name, nothing is copied.
+        /// The file name part of the chosen path, e.g. "Copy.dat" from "C:\Data\Copy.dat", is
+        /// compared with the open database's name; if they match, nothing is copied.
         /// </summary>
         private void SaveAs(String filename)
         {
             try
             {
                 String newFileName = filename;
-                newFileName = newFileName.Substring(newFileName.LastIndexOf(@"\") + 1);
+                newFileName = newFileName.Substring(newFileName.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 
                 if (GlobalVariable.DatabaseName.Equals(newFileName))
                     return;
@@ -887,9 +887,8 @@ namespace QuaraVik
                         return;
                 }
 
-                // The copy is written into GlobalVariable.DatabasePath under the new name,
-                // replacing any file there.
-                File.Copy(GlobalVariable.DatabaseFullname, String.Format(@"{0}{1}", GlobalVariable.DatabasePath, newFileName), true);
+                // The copy is written to the chosen path, replacing any file there.
+                File.Copy(GlobalVariable.DatabaseFullname, filename, true);
             }
             catch (System.Exception er)
             {
@@ -935,7 +934,7 @@ namespace QuaraVik
                 if (frm.ShowDialog(this) == DialogResult.OK)
                 {
                     String fileName = frm.FileName;
-                    fileName = fileName.Substring(fileName.LastIndexOf(@"\") + 1);
+                    fileName = fileName.Substring(fileName.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 
                     if (File.Exists(frm.FileName))
                     {
@@ -947,10 +946,10 @@ namespace QuaraVik
                         File.Delete(frm.FileName);
                     }
 
-                    // Database and CurrentDB get the bare file name, while SwitchDB gets the full
-                    // path from the dialog.
-                    databaseMgr = new Database(fileName);
-                    databaseMgr.Create(fileName);
+                    // The database is created at the full path from the dialog and SwitchDB opens
+                    // it there; CurrentDB gets the bare file name until SwitchDB stores the path.
+                    databaseMgr = new Database(frm.FileName);
+                    databaseMgr.Create(frm.FileName);
                     GlobalVariable.CurrentDB = fileName;
                     this.SwitchDB(frm.FileName, DialogType.Create);
                 }

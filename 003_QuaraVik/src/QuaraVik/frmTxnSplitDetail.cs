@@ -204,11 +204,12 @@ namespace QuaraVik
 
             mnuPopup.Items.AddRange(new ToolStripItem[] { mnuEdit, mnuDelete });
 
-            // Attached per column, so the menu opens only over cells, not over empty grid space.
+            // Attached per column, and to the grid itself for runtimes that do not show column menus.
             foreach (DataGridViewColumn dc in dataGrid.Columns)
             {
                 dc.ContextMenuStrip = mnuPopup;
             }
+            dataGrid.ContextMenuStrip = mnuPopup;
 
         }
 
@@ -378,9 +379,9 @@ namespace QuaraVik
                 if (dataGrid.Rows.Count > _CurrentRow)
                 {
                     dataGrid.Rows[_CurrentRow].Selected = true;
-                    // Uses the first displayed column because the TxnCatID column is hidden and
-                    // cannot become the current cell.
-                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                    // Uses the first displayed column (the category) because the TxnCatID column
+                    // is hidden and cannot become the current cell.
+                    dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.TxnCatName];
                 }
                 else
                 {
@@ -662,7 +663,7 @@ namespace QuaraVik
                         _CurrentRow = hti.RowIndex;
                         dataGrid.ClearSelection();
                         dataGrid.Rows[_CurrentRow].Selected = true;
-                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[dataGrid.FirstDisplayedCell.ColumnIndex];
+                        dataGrid.CurrentCell = dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.TxnCatName];
                     }
                 }
                 
