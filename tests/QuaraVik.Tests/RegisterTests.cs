@@ -279,7 +279,7 @@ namespace QuaraVik.Tests
 
         /// <summary>
         /// Runs the register's own import of a file; the preview dialog it opens is confirmed with
-        /// its Import button as soon as it shows, and any other window (a message) is closed.
+        /// its Import button as soon as it shows, and any other dialog (a message) is closed.
         /// </summary>
         internal static void ImportAndSave(frmTxnMasterSummary register, string importMethod, string file)
         {
@@ -288,7 +288,7 @@ namespace QuaraVik.Tests
             timer.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f.Visible)
+                    if (f.Visible && f.Modal)
                     {
                         if (f is frmTxnImportPreview)
                             ((Button)f.Controls.Find("cmdSave", true)[0]).PerformClick();

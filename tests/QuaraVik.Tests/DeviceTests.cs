@@ -1,0 +1,201 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace QuaraVik.Tests
+{
+    /// <summary>
+    /// Runs the main window against a device folder (QUARAVIK_DEVICE) holding a database and a
+    /// device registry file, answering Yes to every question the program asks.
+    /// </summary>
+    [Collection("Database")]
+    public class DeviceTests
+    {
+        [Fact]
+        public void IntegratedStartOpensTheDeviceDatabaseAndSaveWritesItBack()
+        {
+            string name = "Phone" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string device = NewDevice(name, "");
+            string deviceDB = Path.Combine(device, "My Documents", "QuaraVik.dat");
+            string local = GlobalVariable.ApplicationPath + name + ".dat";
+            GlobalVariable.IsIntegrated = true;
+            frmMainMDI main = null;
+            try
+            {
+                List<string> messages = Start(ref main);
+                Assert.Contains("Device database has been successfully connected.", messages);
+                Assert.Equal(local, GlobalVariable.DeviceDB);
+                Assert.Equal(1, Count(local, "Device"));
+                Assert.Equal("Mobile connected", Item(main, "stbPhoneStatus").Text);
+                Assert.Contains(name, Item(main, "tbrDeviceInfo").Text);
+                Assert.Contains(@"HKCU\Software\WeltaDor\QuaraVik|FileLock=desktop", File.ReadAllLines(Path.Combine(device, "registry.txt")));
+
+                Books.Account("Desktop", 0);
+                Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                Assert.Equal(1, Count(deviceDB, "Desktop"));
+                Assert.Equal(0, Count(deviceDB + ".bak", "Desktop"));
+                Assert.Contains(@"HKCU\Software\WeltaDor\QuaraVik|FileLock=", File.ReadAllLines(Path.Combine(device, "registry.txt")));
+            }
+            finally
+            {
+                Stop(main);
+                File.Delete(local);
+            }
+        }
+
+        [Fact]
+        public void DeviceLockRefusesTheDownload()
+        {
+            string name = "Phone" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            NewDevice(name, "device");
+            GlobalVariable.IsIntegrated = true;
+            frmMainMDI main = null;
+            try
+            {
+                List<string> messages = Start(ref main);
+                Assert.Contains(messages, m => m.StartsWith("QuaraVik is being used by your device [ " + name + " ]!"));
+                Assert.False(File.Exists(GlobalVariable.ApplicationPath + name + ".dat"));
+                Assert.False(Item(main, "mnuSaveToDevice").Enabled);
+            }
+            finally
+            {
+                Stop(main);
+            }
+        }
+
+        [Fact]
+        public void StandaloneSaveWritesTheOpenFileUnlessLockedAndNeedsADevice()
+        {
+            string device = NewDevice("Phone1", "");
+            string deviceDB = Path.Combine(device, "My Documents", "QuaraVik.dat");
+            frmMainMDI main = null;
+            try
+            {
+                Start(ref main);
+                Books.Account("Desktop", 0);
+                Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                Assert.Equal(1, Count(deviceDB, "Desktop"));
+
+                Books.Account("Locked", 0);
+                string registry = Path.Combine(device, "registry.txt");
+                File.WriteAllText(registry, File.ReadAllText(registry).Replace("FileLock=", "FileLock=device"));
+                List<string> messages = Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                Assert.Contains(messages, m => m.StartsWith("QuaraVik is being used by your device [ Phone1 ]!"));
+                Assert.Equal(0, Count(deviceDB, "Locked"));
+                Stop(main);
+
+                Environment.SetEnvironmentVariable("QUARAVIK_DEVICE", device + "-missing");
+                Start(ref main);
+                Assert.False(Item(main, "mnuSaveToDevice").Enabled);
+                Assert.Equal("Mobile disconnected", Item(main, "stbPhoneStatus").Text);
+            }
+            finally
+            {
+                Stop(main);
+            }
+        }
+
+        /// <summary>
+        /// A device folder whose database, made by the program, holds the account "Device"; the
+        /// same database stays open as the standalone CurrentDB.
+        /// </summary>
+        private static string NewDevice(string name, string fileLock)
+        {
+            Books.NewDatabase();
+            Books.Account("Device", 0);
+            string device = Path.Combine(Path.GetTempPath(), "qv-device-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(device, "My Documents"));
+            File.Copy(GlobalVariable.CurrentDB, Path.Combine(device, "My Documents", "QuaraVik.dat"));
+            File.WriteAllLines(Path.Combine(device, "registry.txt"), new string[] {
+                @"HKLM\Ident|Name=" + name,
+                @"HKLM\Ident|OrigName=Pocket PC",
+                @"HKCU\Software\WeltaDor\QuaraVik|CurrentDB=\My Documents\QuaraVik.dat",
+                @"HKCU\Software\WeltaDor\QuaraVik|FileLock=" + fileLock });
+            Environment.SetEnvironmentVariable("QUARAVIK_DEVICE", device);
+            return device;
+        }
+
+        /// <summary>
+        /// Opens the main window as the program does (RAPI is made only when ActiveSync's
+        /// application manager is registered) and returns the messages its start showed.
+        /// </summary>
+        private static List<string> Start(ref frmMainMDI main)
+        {
+            const string appPaths = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\CEAPPMGR.EXE";
+            if (Registry.LocalMachine.OpenSubKey(appPaths) == null)
+                Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + appPaths, "", "CEAppMgr.exe");
+            GlobalVariable.ShowSplash = false;
+            main = new frmMainMDI(false);
+            return Answering(main.Show);
+        }
+
+        /// <summary>
+        /// Disposing, unlike Close, skips the exit's save and Application.Exit.
+        /// </summary>
+        private static void Stop(frmMainMDI main)
+        {
+            if (main != null)
+                main.Dispose();
+            Environment.SetEnvironmentVariable("QUARAVIK_DEVICE", null);
+            GlobalVariable.IsIntegrated = false;
+            GlobalVariable.ShowSplash = true;
+        }
+
+        private static ToolStripItem Item(frmMainMDI main, string name)
+        {
+            return (ToolStripItem)typeof(frmMainMDI).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+        }
+
+        private static int Count(string path, string acctName)
+        {
+            SqlCeConnection conn = new SqlCeConnection();
+            conn.ConnectionString = GlobalVariable.GetConnectionString(path);
+            using (conn)
+            {
+                conn.Open();
+                SqlCeCommand cmd = new SqlCeCommand("SELECT COUNT(*) FROM Account WHERE AcctName = ?", conn);
+                cmd.Parameters.AddWithValue("@AcctName", acctName);
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+        }
+
+        /// <summary>
+        /// Runs action while answering each message box it shows with Yes (or OK); returns their
+        /// texts.
+        /// </summary>
+        private static List<string> Answering(MethodInvoker action)
+        {
+            List<string> messages = new List<string>();
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form f in new ArrayList(Application.OpenForms))
+                    if (f.Modal && f.Visible && f.GetType().Name.Contains("MessageBox") && f.DialogResult == DialogResult.None)
+                    {
+                        messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        foreach (Control c in f.Controls)
+                            if (c is Button && c.Text.Replace("&", "") == "Yes")
+                                ((Button)c).PerformClick();
+                        f.Close();
+                    }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return messages;
+        }
+    }
+}
