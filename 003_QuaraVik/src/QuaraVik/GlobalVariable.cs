@@ -25,6 +25,9 @@ namespace QuaraVik
         /// cleared status.
         /// </summary>
         public const int TransferBit = 2;
+        /// <summary>
+        /// True while the start-up splash is up: messages are then kept for it.
+        /// </summary>
         public static bool ShowSplash = true;
         public static string SmartPhoneDB = "";
 

@@ -154,6 +154,8 @@ namespace QuaraVik
             {
                 if (GlobalVariable.ShowSplash)
                     WeltaDor.WM.Forms.Splash.Stop(false);
+                // From here on, messages are shown as they come rather than kept for the splash.
+                GlobalVariable.ShowSplash = false;
 
                 if(splashError.Length>0)
                     MessageBox.Show(splashError, GlobalVariable.ApplicationShortName, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
