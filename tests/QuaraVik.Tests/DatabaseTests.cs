@@ -77,19 +77,15 @@ namespace QuaraVik.Tests
         {
             // As File > New does: a bare name, kept beside the program.
             string name = "qv-db-" + Guid.NewGuid().ToString("N") + ".dat";
-            GlobalVariable.IsIntegrated = false;
-            GlobalVariable.CurrentDB = name;
-            Database db = new Database(name);
-            db.Create(name);
-            db.Dispose();
+            Books.NewDatabase(name);
             string file = GlobalVariable.DatabaseFullname;
+            Database db = new Database();
             try
             {
                 int acct = Books.Account("Checking", 50);
                 Books.Txn(acct, "2026-03-01", -20, "Shop", 3);
 
                 // Tools > Verify Database.
-                db = new Database();
                 Assert.True(db.Verify());
                 db.Compact();
                 db.Shrink();

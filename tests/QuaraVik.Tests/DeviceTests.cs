@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -37,7 +35,7 @@ namespace QuaraVik.Tests
                 Assert.Contains(@"HKCU\Software\WeltaDor\QuaraVik|FileLock=desktop", File.ReadAllLines(Path.Combine(device, "registry.txt")));
 
                 Books.Account("Desktop", 0);
-                Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                Books.Answering(Item(main, "mnuSaveToDevice").PerformClick, "Yes");
                 Assert.Equal(1, Count(deviceDB, "Desktop"));
                 Assert.Equal(0, Count(deviceDB + ".bak", "Desktop"));
                 Assert.Contains(@"HKCU\Software\WeltaDor\QuaraVik|FileLock=", File.ReadAllLines(Path.Combine(device, "registry.txt")));
@@ -79,13 +77,13 @@ namespace QuaraVik.Tests
             {
                 Start(ref main);
                 Books.Account("Desktop", 0);
-                Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                Books.Answering(Item(main, "mnuSaveToDevice").PerformClick, "Yes");
                 Assert.Equal(1, Count(deviceDB, "Desktop"));
 
                 Books.Account("Locked", 0);
                 string registry = Path.Combine(device, "registry.txt");
                 File.WriteAllText(registry, File.ReadAllText(registry).Replace("FileLock=", "FileLock=device"));
-                List<string> messages = Answering(Item(main, "mnuSaveToDevice").PerformClick);
+                List<string> messages = Books.Answering(Item(main, "mnuSaveToDevice").PerformClick, "Yes");
                 Assert.Contains(messages, m => m.StartsWith("QuaraVik is being used by your device [ Phone1 ]!"));
                 Assert.Equal(0, Count(deviceDB, "Locked"));
                 Stop(main);
@@ -132,7 +130,7 @@ namespace QuaraVik.Tests
                 Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + appPaths, "", "CEAppMgr.exe");
             GlobalVariable.ShowSplash = false;
             main = new frmMainMDI(false);
-            return Answering(main.Show);
+            return Books.Answering(main.Show, "Yes");
         }
 
         /// <summary>
@@ -149,7 +147,7 @@ namespace QuaraVik.Tests
 
         private static ToolStripItem Item(frmMainMDI main, string name)
         {
-            return (ToolStripItem)typeof(frmMainMDI).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            return (ToolStripItem)Books.Field(main, name);
         }
 
         private static int Count(string path, string acctName)
@@ -163,39 +161,6 @@ namespace QuaraVik.Tests
                 cmd.Parameters.AddWithValue("@AcctName", acctName);
                 return Convert.ToInt32(cmd.ExecuteScalar());
             }
-        }
-
-        /// <summary>
-        /// Runs action while answering each message box it shows with Yes (or OK); returns their
-        /// texts.
-        /// </summary>
-        private static List<string> Answering(MethodInvoker action)
-        {
-            List<string> messages = new List<string>();
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form f in new ArrayList(Application.OpenForms))
-                    if (f.Modal && f.Visible && f.GetType().Name.Contains("MessageBox") && f.DialogResult == DialogResult.None)
-                    {
-                        messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                        foreach (Control c in f.Controls)
-                            if (c is Button && c.Text.Replace("&", "") == "Yes")
-                                ((Button)c).PerformClick();
-                        f.Close();
-                    }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return messages;
         }
     }
 }

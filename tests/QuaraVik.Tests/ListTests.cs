@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QuaraVik;
 using QuaraVik.DataMgr;
@@ -13,36 +12,31 @@ namespace QuaraVik.Tests
     {
         public ListTests()
         {
-            string path = Path.Combine(Path.GetTempPath(), "qv-list-" + Guid.NewGuid().ToString("N") + ".sdf");
-            GlobalVariable.IsIntegrated = false;
-            GlobalVariable.CurrentDB = path;
-            Database db = new Database(path);
-            db.Create(path);
-            db.Dispose();
+            Books.NewDatabase();
         }
 
         [Fact]
         public void AccountIsAddedEditedAndDeletedWithItsBalances()
         {
             frmAccountDetail form = Show(new frmAccountDetail());
-            Find<TextBox>(form, "txtAcctName").Text = "Visa";
-            ComboBox cbo = Find<ComboBox>(form, "cboAcctGrp");
+            Books.Find<TextBox>(form, "txtAcctName").Text = "Visa";
+            ComboBox cbo = Books.Find<ComboBox>(form, "cboAcctGrp");
             cbo.SelectedIndex = QuaraVik.Common.GetSelectedIndex(cbo, "Credit Card");
-            Find<TextBox>(form, "txtOpeningBal").Text = "100.00";
+            Books.Find<TextBox>(form, "txtOpeningBal").Text = "100.00";
             Click(form);
             int acctID = form.AcctID;
             Assert.True(acctID >= GlobalVariable.StartingAcctID);
 
             form = Show(new frmAccountDetail());
-            Find<TextBox>(form, "txtAcctName").Text = "VISA";
-            Assert.Equal("Account 'VISA' already exists.", Answer("OK", () => Click(form)));
+            Books.Find<TextBox>(form, "txtAcctName").Text = "VISA";
+            Assert.Equal(new[] { "Account 'VISA' already exists." }, Books.Answering(() => Click(form), "OK"));
             Assert.Equal(0, form.AcctID);
-            Find<TextBox>(form, "txtAcctName").Text = " ";
-            Assert.Equal("Please enter a valid account name.", Answer("OK", () => Click(form)));
+            Books.Find<TextBox>(form, "txtAcctName").Text = " ";
+            Assert.Equal(new[] { "Please enter a valid account name." }, Books.Answering(() => Click(form), "OK"));
 
             form = Show(new frmAccountDetail(), acctID);
-            Assert.Equal("Visa", Find<TextBox>(form, "txtAcctName").Text);
-            Find<TextBox>(form, "txtOpeningBal").Text = "1,150.00";
+            Assert.Equal("Visa", Books.Find<TextBox>(form, "txtAcctName").Text);
+            Books.Find<TextBox>(form, "txtOpeningBal").Text = "1,150.00";
             Click(form);
             AccountRecord record = new AccountRecord();
             using (Account accounts = new Account())
@@ -54,11 +48,11 @@ namespace QuaraVik.Tests
             Assert.Equal(1150m, record.CurrentBal);
 
             frmAccountSummary list = Show(new frmAccountSummary());
-            DataGridView grid = Find<DataGridView>(list, "dataGrid");
+            DataGridView grid = Books.Find<DataGridView>(list, "dataGrid");
             Assert.Equal(2, grid.Rows.Count);                      // the account and its group's subtotal
             Assert.Equal(1150m, grid.Rows[1].Cells["CurrentBal"].Value);
-            Assert.Equal("1,150.00", Find<Label>(list, "lblCurrentTot").Text);
-            Answer("Yes", list.Delete);
+            Assert.Equal("1,150.00", Books.Find<Label>(list, "lblCurrentTot").Text);
+            Books.Answering(list.Delete, "Yes");
             Assert.Equal(0, grid.Rows.Count);
         }
 
@@ -68,42 +62,22 @@ namespace QuaraVik.Tests
             int used = AddPayee("Gas Co");
             AddPayee("Corner Shop");
             frmPayeeDetail form = Show(new frmPayeeDetail());
-            Find<TextBox>(form, "txtPayeeName").Text = "gas co";
-            Assert.Equal("Payee 'gas co' already exists.", Answer("OK", () => Click(form)));
-            Find<TextBox>(form, "txtPayeeName").Text = "";
-            Assert.Equal("Please enter a valid payee.", Answer("OK", () => Click(form)));
+            Books.Find<TextBox>(form, "txtPayeeName").Text = "gas co";
+            Assert.Equal(new[] { "Payee 'gas co' already exists." }, Books.Answering(() => Click(form), "OK"));
+            Books.Find<TextBox>(form, "txtPayeeName").Text = "";
+            Assert.Equal(new[] { "Please enter a valid payee." }, Books.Answering(() => Click(form), "OK"));
             Assert.NotEqual(DialogResult.OK, form.DialogResult);
 
-            int acctID;
-            using (Account accounts = new Account())
-            {
-                AccountRecord acct = new AccountRecord();
-                acct.AcctName = "Checking";
-                acct.AcctGrpID = 1;
-                acctID = accounts.Insert(ref acct);
-            }
-            TxnMasterRecord txn = new TxnMasterRecord();
-            txn.TxnAcctID = acctID;
-            txn.TxnRefNbr = txn.Notes = "";
-            txn.TxnDate = DateTime.Today.ToShortDateString();
-            txn.TxnTypeID = (int)GlobalVariable.TxnType.Debit;
-            txn.TxnPayeeID = used;
-            txn.TxnAmount = 10;
-            txn.TxnCatID = 1;
-            txn.ModifiedDate = DateTime.Now.ToString();
-            using (TxnMaster txns = new TxnMaster())
-            {
-                txns.Insert(ref txn, null);
-            }
+            Books.Txn(Books.Account("Checking", 0), DateTime.Today.ToString("d"), -10, "Gas Co", 1);
 
             frmPayeeList list = Show(new frmPayeeList());
-            DataGridView grid = Find<DataGridView>(list, "dataGrid");
-            Find<CheckBox>(list, "chkUnused").Checked = true;
-            Find<Button>(list, "cmdRefresh").PerformClick();
+            DataGridView grid = Books.Find<DataGridView>(list, "dataGrid");
+            Books.Find<CheckBox>(list, "chkUnused").Checked = true;
+            Books.Find<Button>(list, "cmdRefresh").PerformClick();
             Assert.Equal(1, grid.Rows.Count);                      // only Corner Shop is unused
-            Find<CheckBox>(list, "chkUnused").Checked = false;
-            Find<Button>(list, "cmdRefresh").PerformClick();
-            Answer("Yes", () => Find<ToolStrip>(list, "toolStrip1").Items["tbrPurge"].PerformClick());
+            Books.Find<CheckBox>(list, "chkUnused").Checked = false;
+            Books.Find<Button>(list, "cmdRefresh").PerformClick();
+            Books.Answering(() => Books.Find<ToolStrip>(list, "toolStrip1").Items["tbrPurge"].PerformClick(), "Yes");
             Assert.Equal(1, grid.Rows.Count);
             Assert.Equal("Gas Co", grid.Rows[0].Cells[1].Value);
             using (Payee payees = new Payee())
@@ -130,13 +104,13 @@ namespace QuaraVik.Tests
             Assert.Equal((int)BudgetType.Income, record.BudgetType);
 
             frmTxnCategoryDetail form = Show(new frmTxnCategoryDetail());
-            Find<TextBox>(form, "txtTxnCatName").Text = "HOBBY";
-            Assert.Equal("Category 'HOBBY' already exists at the same level.", Answer("OK", () => Click(form)));
+            Books.Find<TextBox>(form, "txtTxnCatName").Text = "HOBBY";
+            Assert.Equal(new[] { "Category 'HOBBY' already exists at the same level." }, Books.Answering(() => Click(form), "OK"));
 
             frmTxnCategoryList list = Show(new frmTxnCategoryList());
-            Find<RadioButton>(list, "rbIncome").Checked = true;
-            Find<Button>(list, "cmdRefresh").PerformClick();
-            DataGridView grid = Find<DataGridView>(list, "dataGrid");
+            Books.Find<RadioButton>(list, "rbIncome").Checked = true;
+            Books.Find<Button>(list, "cmdRefresh").PerformClick();
+            DataGridView grid = Books.Find<DataGridView>(list, "dataGrid");
             Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Hobby->Models".Equals(r.Cells["TxnCatName"].Value));
         }
 
@@ -149,7 +123,7 @@ namespace QuaraVik.Tests
             string file = GlobalVariable.TempPath + "Payee List.html";
             File.Delete(file);
 
-            Answer("OK", list.Print);                               // a box only when no browser opens it
+            Books.Answering(list.Print, "OK");                     // a box only when no browser opens it
 
             string html = File.ReadAllText(file);
             Assert.Contains("<style", html);
@@ -160,7 +134,7 @@ namespace QuaraVik.Tests
         private static int AddPayee(string name)
         {
             frmPayeeDetail form = Show(new frmPayeeDetail());
-            Find<TextBox>(form, "txtPayeeName").Text = name;
+            Books.Find<TextBox>(form, "txtPayeeName").Text = name;
             Click(form);
             Assert.Equal(name, form.ListItem.Text);
             Assert.Equal(form.PayeeID, form.ListItem.Value);
@@ -170,9 +144,9 @@ namespace QuaraVik.Tests
         private static int AddCategory(string name, string parent, bool income)
         {
             frmTxnCategoryDetail form = Show(new frmTxnCategoryDetail());
-            Find<TextBox>(form, "txtTxnCatName").Text = name;
-            Find<RadioButton>(form, "rbIncome").Checked = income;
-            ComboBox cbo = Find<ComboBox>(form, "cboParentTxnCat");
+            Books.Find<TextBox>(form, "txtTxnCatName").Text = name;
+            Books.Find<RadioButton>(form, "rbIncome").Checked = income;
+            ComboBox cbo = Books.Find<ComboBox>(form, "cboParentTxnCat");
             cbo.SelectedIndex = QuaraVik.Common.GetSelectedIndex(cbo, parent);
             Click(form);
             Assert.True(form.TxnCatID > 0);
@@ -183,46 +157,13 @@ namespace QuaraVik.Tests
         {
             if (form is frmAccountDetail)
                 (form as frmAccountDetail).AcctID = id;
-            Assert.Null(Answer("OK", form.Show));                  // loads without an error box
+            Assert.Empty(Books.Answering(form.Show, "OK"));        // loads without an error box
             return form;
         }
 
         private static void Click(Form form)
         {
-            Find<Button>(form, "cmdSave").PerformClick();
-        }
-
-        /// <summary>
-        /// Runs action, answering every message box it shows with the given button (closing any
-        /// box without it), and returns the first box's message, or null when none showed.
-        /// </summary>
-        private static string Answer(string button, Action action)
-        {
-            string text = null;
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                if (box == null)
-                    return;
-                if (text == null)
-                    text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-                Button answer = box.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
-                if (answer != null)
-                    answer.PerformClick();
-                else
-                    box.Close();
-            };
-            timer.Start();
-            action();
-            timer.Dispose();
-            return text;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
+            Books.Find<Button>(form, "cmdSave").PerformClick();
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -144,38 +142,17 @@ namespace QuaraVik.Tests
 
         /// <summary>
         /// Runs action; a file dialog it opens gets path and is confirmed, and each message box is
-        /// answered Yes or OK. Returns the messages shown.
+        /// answered Yes (or closed). Returns the messages shown.
         /// </summary>
         private static List<string> Run(string path, Action action)
         {
-            List<string> messages = new List<string>();
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
+            return Books.Answering(action, "Yes", f =>
             {
-                foreach (Form f in new ArrayList(Application.OpenForms))
-                {
-                    if (!f.Visible || !f.Modal)
-                        continue;
-                    if (f.GetType().Name == "MessageBoxForm")
-                        messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                    else if (f.GetType().Name == "DialogForm")
-                        f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                    else
-                        continue;
-                    f.Controls.OfType<Button>().First(b => new[] { "Yes", "OK", "Save", "Open" }.Contains(b.Text.Replace("&", ""))).PerformClick();
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return messages;
+                if (f.GetType().Name != "DialogForm")
+                    return;
+                f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                f.Controls.OfType<Button>().First(b => new[] { "Save", "Open" }.Contains(b.Text.Replace("&", ""))).PerformClick();
+            });
         }
     }
 }

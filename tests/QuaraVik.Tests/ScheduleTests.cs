@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlServerCe;
-using System.IO;
 using QuaraVik;
 using QuaraVik.DataMgr;
 using Xunit;
@@ -56,8 +55,8 @@ namespace QuaraVik.Tests
         [Fact]
         public void ProcessSkipAndDeleteMoveRegistersAndBalances()
         {
-            int checking, savings;
-            NewDatabase(out checking, out savings);
+            Books.NewDatabase();
+            int checking = Books.Account("Checking", 0), savings = Books.Account("Savings", 0);
             using (SchedTransfer mgr = new SchedTransfer())
             {
                 // A transfer of 100 from checking to savings, due today, two repeats.
@@ -65,8 +64,8 @@ namespace QuaraVik.Tests
                 Assert.Equal(1, mgr.GetPendingScheduleTransfersCount(0));
 
                 Assert.True(mgr.Process(savings, schID));   // either side posts the whole transfer
-                Assert.Equal(-100m, Balance(mgr, checking));
-                Assert.Equal(100m, Balance(mgr, savings));
+                Assert.Equal(-100m, Books.Balance(checking)[0]);
+                Assert.Equal(100m, Books.Balance(savings)[0]);
                 Assert.Equal(2, Count(mgr, "TxnMaster"));
                 SchedTransferRecord record = new SchedTransferRecord();
                 Assert.True(mgr.GetRow(ref record, checking, schID));
@@ -78,24 +77,24 @@ namespace QuaraVik.Tests
                 Assert.True(mgr.Skip(checking, schID));
                 Assert.Equal(0, Count(mgr, "SchedTransfer"));
                 Assert.Equal(2, Count(mgr, "TxnMaster"));
-                Assert.Equal(-100m, Balance(mgr, checking));
+                Assert.Equal(-100m, Books.Balance(checking)[0]);
 
                 // Skip moves a repeating schedule a month on; Delete removes it and its splits.
-                schID = Add(mgr, checking, -1, 40, ScheduleFrequency.Monthly, 0, false, 0, SplitOf(40));
+                schID = Add(mgr, checking, -1, 40, ScheduleFrequency.Monthly, 0, false, 0, Books.Split(1, 40));
                 Assert.True(mgr.Skip(checking, schID));
                 Assert.True(mgr.GetRow(ref record, checking, schID));
                 Assert.Equal(DateTime.Today.AddMonths(1), Convert.ToDateTime(record.SchNextDate));
                 Assert.True(mgr.Delete(schID));
                 Assert.Equal(0, Count(mgr, "SchedTransfer") + Count(mgr, "SchedSplit"));
-                Assert.Equal(-100m, Balance(mgr, checking));
+                Assert.Equal(-100m, Books.Balance(checking)[0]);
             }
         }
 
         [Fact]
         public void PendingAutomaticAreProcessedAndOnceIsRemoved()
         {
-            int checking, savings;
-            NewDatabase(out checking, out savings);
+            Books.NewDatabase();
+            int checking = Books.Account("Checking", 0), savings = Books.Account("Savings", 0);
             using (SchedTransfer mgr = new SchedTransfer())
             {
                 Add(mgr, checking, 1, 30, ScheduleFrequency.Once, 0, true, 0, null);
@@ -105,34 +104,14 @@ namespace QuaraVik.Tests
                 Assert.Equal(2, mgr.GetPendingScheduleTransfersCount(0));
 
                 Assert.True(mgr.ProcessPendingSchedules(1));
-                Assert.Equal(-30m, Balance(mgr, checking));
+                Assert.Equal(-30m, Books.Balance(checking)[0]);
                 Assert.Equal(2, Count(mgr, "SchedTransfer"));       // the once-only one is gone
                 Assert.Equal(0, mgr.GetPendingScheduleTransfersCount(1));
                 Assert.Equal(1, mgr.GetPendingScheduleTransfersCount(0));
 
                 Assert.True(mgr.ProcessPendingSchedules());
-                Assert.Equal(-50m, Balance(mgr, checking));
+                Assert.Equal(-50m, Books.Balance(checking)[0]);
                 Assert.Equal(0, mgr.GetPendingScheduleTransfersCount(0));
-            }
-        }
-
-        private static void NewDatabase(out int checking, out int savings)
-        {
-            string path = Path.Combine(Path.GetTempPath(), "qv-sched-" + Guid.NewGuid().ToString("N") + ".sdf");
-            GlobalVariable.IsIntegrated = false;
-            GlobalVariable.CurrentDB = path;
-            Database db = new Database(path);
-            db.Create(path);
-            db.Dispose();
-            using (Account accounts = new Account())
-            {
-                AccountRecord record = new AccountRecord();
-                record.AcctGrpID = 1;
-                record.AcctNbr = record.BankName = record.CcyCode = record.Phone = record.Notes = record.Icon = "";
-                record.AcctName = "Checking";
-                checking = accounts.Insert(ref record);
-                record.AcctName = "Savings";
-                savings = accounts.Insert(ref record);
             }
         }
 
@@ -151,22 +130,6 @@ namespace QuaraVik.Tests
             record.IsAutomatic = automatic;
             record.ModifiedDate = DateTime.Now.ToString();
             return mgr.Insert(ref record, splits);
-        }
-
-        private static System.Collections.ArrayList SplitOf(decimal amount)
-        {
-            TxnSplitRecord split = new TxnSplitRecord();
-            split.TxnCatID = 1;
-            split.Amount = amount;
-            split.Notes = "";
-            return new System.Collections.ArrayList { split };
-        }
-
-        private static decimal Balance(SchedTransfer mgr, int acctID)
-        {
-            AccountRecord record = new AccountRecord();
-            new Account(mgr.Connection).GetRow(ref record, acctID);
-            return record.CurrentBal;
         }
 
         private static int Count(SchedTransfer mgr, string table)

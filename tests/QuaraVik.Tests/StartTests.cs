@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using WeltaDor.WM.Utility;
@@ -44,7 +43,7 @@ namespace QuaraVik.Tests
                 about.Controls.Find("txtUserName", true)[0].Text = "Jane Doe";
                 // Above the formula's modulus, so no name has this key.
                 about.Controls.Find("txtProductKey", true)[0].Text = "99999";
-                Dismissing(((Button)about.Controls.Find("cmdRegister", true)[0]).PerformClick);
+                Books.Answering(Books.Find<Button>(about, "cmdRegister").PerformClick, "OK");
                 Assert.False(about.IsRegistered);
             }
             Assert.Equal(saved, StoredKey());
@@ -60,7 +59,7 @@ namespace QuaraVik.Tests
                 login.Show();
                 Button ok = (Button)login.Controls.Find("cmdOK", true)[0];
                 login.Controls.Find("txtPassword", true)[0].Text = "Secret";
-                Dismissing(ok.PerformClick);
+                Books.Answering(ok.PerformClick, "OK");
                 Assert.Equal(DialogResult.None, login.DialogResult);
                 login.Controls.Find("txtPassword", true)[0].Text = "secret";
                 ok.PerformClick();
@@ -74,7 +73,12 @@ namespace QuaraVik.Tests
         private static string Start(bool expectedToStart)
         {
             bool started = false;
-            string message = Dismissing(delegate { started = Program.ValidateProduct(false); });
+            string message = null;
+            Books.Answering(() => started = Program.ValidateProduct(false), "OK", f =>
+            {
+                message = Books.Find<Label>(f, "lblMessage").Text;
+                f.Close();
+            });
             Assert.Equal(expectedToStart, started);
             return message;
         }
@@ -87,37 +91,6 @@ namespace QuaraVik.Tests
         private static void Store(string value)
         {
             Common.SetRegistryValue(Registry.CurrentUser, GlobalVariable.RegistrySubKey, "ProductKey", value, true);
-        }
-
-        /// <summary>
-        /// Runs action while closing the About box and message boxes it opens as they show;
-        /// returns the About box's message.
-        /// </summary>
-        private static string Dismissing(MethodInvoker action)
-        {
-            string message = null;
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form f in new ArrayList(Application.OpenForms))
-                    if (f.Modal && f.Visible && (f is frmAbout || f.GetType().Name.Contains("MessageBox")))
-                    {
-                        if (f is frmAbout)
-                            message = f.Controls.Find("lblMessage", true)[0].Text;
-                        f.Close();
-                    }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return message;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Windows.Forms;
 using QuaraVik;
 using QuaraVik.DataMgr;
@@ -15,23 +14,9 @@ namespace QuaraVik.Tests
 
         public TxnDetailTests()
         {
-            string path = Path.Combine(Path.GetTempPath(), "qv-txn-" + Guid.NewGuid().ToString("N") + ".sdf");
-            GlobalVariable.IsIntegrated = false;
-            GlobalVariable.CurrentDB = path;
-            Database db = new Database(path);
-            db.Create(path);
-            db.Dispose();
-            using (Account accounts = new Account())
-            {
-                AccountRecord record = new AccountRecord();
-                record.AcctNbr = record.BankName = record.CcyCode = record.Phone = record.Notes = record.Icon = "";
-                record.AcctGrpID = 1;
-                record.ModifiedDate = DateTime.Now.ToString();
-                record.AcctName = "Checking";
-                _Checking = accounts.Insert(ref record);
-                record.AcctName = "Savings";
-                _Savings = accounts.Insert(ref record);
-            }
+            Books.NewDatabase();
+            _Checking = Books.Account("Checking", 0);
+            _Savings = Books.Account("Savings", 0);
         }
 
         [Fact]
@@ -48,45 +33,30 @@ namespace QuaraVik.Tests
             Assert.Equal((int)GlobalVariable.TxnType.Debit, record.TxnTypeID);
             Assert.Equal(3, record.TxnCatID);                  // seeded Auto->Fuel
             Assert.True(record.TxnPayeeID > 0);                // the new payee was added
-            Assert.Equal(-1234.50m, Balance(_Checking));
+            Assert.Equal(-1234.50m, Books.Balance(_Checking)[0]);
         }
 
         [Fact]
         public void TransferMovesBothAccountsAndIsEditedFromTheOtherSide()
         {
             int txnID = Save(Open(new frmTxnMasterDetail(), 0, _Checking), "40", "Withdrawal", "TFR:Savings", "");
-            Assert.Equal(-40m, Balance(_Checking));
-            Assert.Equal(40m, Balance(_Savings));
+            Assert.Equal(-40m, Books.Balance(_Checking)[0]);
+            Assert.Equal(40m, Books.Balance(_Savings)[0]);
 
             frmTxnMasterDetail form = Open(new frmTxnMasterDetail(), txnID, _Savings);
-            Assert.Equal("Deposit", Find<ComboBox>(form, "cboTxnType").Text);
+            Assert.Equal("Deposit", Books.Find<ComboBox>(form, "cboTxnType").Text);
             Assert.Equal(txnID, Save(form, "25", "Deposit", "TFR:Checking", ""));
-            Assert.Equal(-25m, Balance(_Checking));
-            Assert.Equal(25m, Balance(_Savings));
+            Assert.Equal(-25m, Books.Balance(_Checking)[0]);
+            Assert.Equal(25m, Books.Balance(_Savings)[0]);
         }
 
         [Fact]
         public void SplitKeepsItsRowsWhenSavedAgain()
         {
-            ArrayList splits = new ArrayList();
-            splits.Add(Split(1, 30));
-            splits.Add(Split(_Savings, 20));
-            TxnMasterRecord record = new TxnMasterRecord();
-            record.TxnAcctID = _Checking;
-            record.TxnRefNbr = record.Notes = "";
-            record.TxnDate = DateTime.Today.ToShortDateString();
-            record.TxnTypeID = (int)GlobalVariable.TxnType.Debit;
-            record.TxnAmount = 50;
-            record.TxnCatID = -1;
-            record.ModifiedDate = DateTime.Now.ToString();
-            int txnID;
-            using (TxnMaster txns = new TxnMaster())
-            {
-                txnID = txns.Insert(ref record, splits);
-            }
+            int txnID = Books.Txn(_Checking, DateTime.Today.ToString("d"), -50, "", -1, 0, Books.Split(1, 30, _Savings, 20));
 
             frmTxnMasterDetail form = Open(new frmTxnMasterDetail(), txnID, _Checking);
-            Assert.Equal("--Split--", Find<ComboBox>(form, "cboTxnCat").Text);
+            Assert.Equal("--Split--", Books.Find<ComboBox>(form, "cboTxnCat").Text);
             Assert.Equal(txnID, Save(form, "50.00", "Withdrawal", "--Split--", ""));
 
             ArrayList rows = new ArrayList();
@@ -98,8 +68,8 @@ namespace QuaraVik.Tests
             Assert.Equal(2, rows.Count);
             Assert.Contains(rows.ToArray(), r => ((TxnSplitRecord)r).TxnCatName == "TFR:Savings" && ((TxnSplitRecord)r).Amount == 20m);
             Assert.Contains(rows.ToArray(), r => ((TxnSplitRecord)r).TxnCatName == "Auto" && ((TxnSplitRecord)r).Amount == 30m);
-            Assert.Equal(-50m, Balance(_Checking));
-            Assert.Equal(20m, Balance(_Savings));
+            Assert.Equal(-50m, Books.Balance(_Checking)[0]);
+            Assert.Equal(20m, Books.Balance(_Savings)[0]);
         }
 
         [Fact]
@@ -110,9 +80,9 @@ namespace QuaraVik.Tests
             frmSchedTransferDetail form = new frmSchedTransferDetail();
             form.TxnID = txnID;
             Open(form, 0, _Checking);
-            Find<ComboBox>(form, "cboFrequency").SelectedIndex = (int)ScheduleFrequency.Quarterly;
-            Find<NumericUpDown>(form, "nudRepeatUntil").Value = 4;
-            Find<CheckBox>(form, "chkAutomatic").Checked = true;
+            Books.Find<ComboBox>(form, "cboFrequency").SelectedIndex = (int)ScheduleFrequency.Quarterly;
+            Books.Find<NumericUpDown>(form, "nudRepeatUntil").Value = 4;
+            Books.Find<CheckBox>(form, "chkAutomatic").Checked = true;
             int schID = Save(form, "75.00", "Withdrawal", "TFR:Savings", "Landlord");
             Assert.Equal(schID, form.SchID);
 
@@ -127,7 +97,7 @@ namespace QuaraVik.Tests
             Assert.Equal((int)ScheduleFrequency.Quarterly, record.SchFrequency);
             Assert.Equal(4, record.SchRepeatUntil);
             Assert.True(record.IsAutomatic);
-            Assert.Equal(-75m, Balance(_Checking));            // a schedule posts nothing yet
+            Assert.Equal(-75m, Books.Balance(_Checking)[0]);   // a schedule posts nothing yet
         }
 
         private static T Open<T>(T form, int id, int acctID) where T : frmTxnMasterDetail
@@ -150,39 +120,15 @@ namespace QuaraVik.Tests
         /// </summary>
         private static int Save(frmTxnMasterDetail form, string amount, string type, string category, string payee)
         {
-            Find<TextBox>(form, "txtTxnAmount").Text = amount;
-            ComboBox cbo = Find<ComboBox>(form, "cboTxnType");
+            Books.Find<TextBox>(form, "txtTxnAmount").Text = amount;
+            ComboBox cbo = Books.Find<ComboBox>(form, "cboTxnType");
             cbo.SelectedIndex = QuaraVik.Common.GetSelectedIndex(cbo, type);
-            cbo = Find<ComboBox>(form, "cboTxnCat");
+            cbo = Books.Find<ComboBox>(form, "cboTxnCat");
             cbo.SelectedIndex = QuaraVik.Common.GetSelectedIndex(cbo, category);
-            Find<ComboBox>(form, "cboPayee").Text = payee;
-            Find<Button>(form, "cmdSave").PerformClick();
+            Books.Find<ComboBox>(form, "cboPayee").Text = payee;
+            Books.Find<Button>(form, "cmdSave").PerformClick();
             Assert.True(form.SavedID > 0);
             return form.SavedID;
-        }
-
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
-        private static TxnSplitRecord Split(int txnCatID, decimal amount)
-        {
-            TxnSplitRecord split = new TxnSplitRecord();
-            split.TxnCatID = txnCatID;
-            split.Amount = amount;
-            split.Notes = "";
-            return split;
-        }
-
-        private static decimal Balance(int acctID)
-        {
-            AccountRecord record = new AccountRecord();
-            using (Account accounts = new Account())
-            {
-                accounts.GetRow(ref record, acctID);
-            }
-            return record.CurrentBal;
         }
     }
 }
