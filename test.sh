@@ -5,5 +5,11 @@ cd "$(dirname "$0")"
 dotnet build QuaraVik.sln
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 cd bin/tests
-# The tests keep their settings in a registry of their own, not in the user's.
-HOME=$(mktemp -d) MONO_IOMAP=all xvfb-run -a mono "$runner" QuaraVik.Tests.dll -noshadow
+# The tests keep both registry hives in a folder of their own, not the user's or the machine's,
+# and the documents they open go to an opener there that only notes them, not the desktop's.
+run=$(mktemp -d)
+mkdir "$run/bin"
+printf '#!/bin/sh\necho "$*" >> "%s/opened"\n' "$run" > "$run/bin/xdg-open"
+chmod +x "$run/bin/xdg-open"
+HOME="$run" MONO_REGISTRY_PATH="$run/registry" PATH="$run/bin:$PATH" MONO_IOMAP=all \
+    xvfb-run -a mono "$runner" QuaraVik.Tests.dll -noshadow
