@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using QuaraVik;
 using QuaraVik.DataMgr;
@@ -81,7 +82,7 @@ namespace QuaraVik.Tests
             form.TxnID = txnID;
             Open(form, 0, _Checking);
             Books.Find<ComboBox>(form, "cboFrequency").SelectedIndex = (int)ScheduleFrequency.Quarterly;
-            Books.Find<NumericUpDown>(form, "nudRepeatUntil").Value = 4;
+            Type(form, "4");
             Books.Find<CheckBox>(form, "chkAutomatic").Checked = true;
             int schID = Save(form, "75.00", "Withdrawal", "TFR:Savings", "Landlord");
             Assert.Equal(schID, form.SchID);
@@ -98,6 +99,26 @@ namespace QuaraVik.Tests
             Assert.Equal(4, record.SchRepeatUntil);
             Assert.True(record.IsAutomatic);
             Assert.Equal(-75m, Books.Balance(_Checking)[0]);   // a schedule posts nothing yet
+
+            // Edited, a count typed over the one shown is the one saved.
+            form = Open(new frmSchedTransferDetail(), schID, _Checking);
+            Type(form, "2");
+            Books.Find<Button>(form, "cmdSave").PerformClick();
+            using (SchedTransfer schedules = new SchedTransfer())
+            {
+                Assert.True(schedules.GetRow(ref record, _Checking, schID));
+            }
+            Assert.Equal(2, record.SchRepeatUntil);
+        }
+
+        /// <summary>
+        /// Enters a repeat count into the field's text box, as typing does.
+        /// </summary>
+        private static void Type(frmSchedTransferDetail form, string count)
+        {
+            NumericUpDown field = Books.Find<NumericUpDown>(form, "nudRepeatUntil");
+            field.Focus();
+            field.Controls.OfType<TextBox>().Single().Text = count;
         }
 
         private static T Open<T>(T form, int id, int acctID) where T : frmTxnMasterDetail

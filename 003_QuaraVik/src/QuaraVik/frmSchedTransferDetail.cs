@@ -141,6 +141,11 @@ namespace QuaraVik
             record.Notes = txnRecord.Notes;
             record.SchFrequency = (int)((ListItem)cboFrequency.SelectedItem).Value;
             record.SchNextDate = dtNextDate.Value.ToShortDateString();
+            // Mono misses a count typed over the field's first text until the field validates,
+            // so the count is taken from what the field shows.
+            decimal repeat;
+            if (decimal.TryParse(nudRepeatUntil.Text, out repeat))
+                nudRepeatUntil.Value = Math.Min(Math.Max(repeat, nudRepeatUntil.Minimum), nudRepeatUntil.Maximum);
             record.SchRepeatUntil = (int)nudRepeatUntil.Value;
             record.IsAutomatic = chkAutomatic.Checked;
             record.ModifiedDate = txnRecord.ModifiedDate;
