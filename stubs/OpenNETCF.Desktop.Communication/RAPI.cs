@@ -2,7 +2,8 @@
 // device). A device is a folder on this machine named by the QUARAVIK_DEVICE environment variable;
 // when it is not set or the folder is missing, no device is present. Device paths map into that
 // folder, each backslash a subfolder: "\My Documents\QuaraVik.dat" is
-// $QUARAVIK_DEVICE/My Documents/QuaraVik.dat.
+// $QUARAVIK_DEVICE/My Documents/QuaraVik.dat. While the program runs, the folder appearing or going
+// away is the device being plugged in or removed (see ActiveSync).
 // The device registry is the text file registry.txt in that folder, one string value a line:
 //   ROOT\Key\Path|ValueName=Value
 // ROOT is HKLM (CERegistry.LocalMachine) or HKCU (CERegistry.CurrentUser); key and value names
@@ -12,6 +13,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 
 namespace OpenNETCF.Desktop.Communication
 {
@@ -20,15 +22,48 @@ namespace OpenNETCF.Desktop.Communication
     public delegate void ActiveHandler();
 
     /// <summary>
-    /// ActiveSync's own connection events. The stand-in has no sync service behind it, so they are
-    /// never raised; RAPI.Connect and Disconnect carry the device state.
+    /// ActiveSync's own connection events. The stand-in looks at the device folder once a second:
+    /// its appearing is the device being plugged in (Active), its going away the device being
+    /// removed (Disconnect). They are raised through the synchronization context of the thread that
+    /// made the RAPI object (the program's window thread), so handlers may touch its windows.
     /// </summary>
     public class ActiveSync
     {
-#pragma warning disable 67
         public event ActiveHandler Active;
         public event DisconnectHandler Disconnect;
-#pragma warning restore 67
+
+        private readonly SynchronizationContext context = SynchronizationContext.Current;
+        private readonly Timer timer;
+        private bool present = Directory.Exists(RAPI.DeviceFolder);
+
+        internal ActiveSync()
+        {
+            timer = new Timer(Watch, null, 1000, 1000);
+        }
+
+        private void Watch(object state)
+        {
+            if (present == Directory.Exists(RAPI.DeviceFolder))
+                return;
+            present = !present;
+            if (context != null)
+                context.Post(Raise, present);
+            else
+                Raise(present);
+        }
+
+        private void Raise(object plugged)
+        {
+            if ((bool)plugged && Active != null)
+                Active();
+            else if (!(bool)plugged && Disconnect != null)
+                Disconnect();
+        }
+
+        internal void Stop()
+        {
+            timer.Dispose();
+        }
     }
 
     public class RAPI : IDisposable
@@ -71,6 +106,7 @@ namespace OpenNETCF.Desktop.Communication
 
         public void Dispose()
         {
+            ActiveSync.Stop();
             if (Connected)
                 Disconnect();
         }

@@ -68,7 +68,7 @@ namespace QuaraVik.Tests
         }
 
         [Fact]
-        public void StandaloneSaveWritesTheOpenFileUnlessLockedAndNeedsADevice()
+        public void StandaloneSaveWritesTheOpenFileUnlessLocked()
         {
             string device = NewDevice("Phone1", "");
             string deviceDB = Path.Combine(device, "My Documents", "QuaraVik.dat");
@@ -86,16 +86,48 @@ namespace QuaraVik.Tests
                 List<string> messages = Books.Answering(Item(main, "mnuSaveToDevice").PerformClick, "Yes");
                 Assert.Contains(messages, m => m.StartsWith("QuaraVik is being used by your device [ Phone1 ]!"));
                 Assert.Equal(0, Count(deviceDB, "Locked"));
+            }
+            finally
+            {
                 Stop(main);
+            }
+        }
 
-                Environment.SetEnvironmentVariable("QUARAVIK_DEVICE", device + "-missing");
+        [Fact]
+        public void PluggingInAndRemovingTheDeviceIsNoticed()
+        {
+            string device = NewDevice("Phone1", "");
+            Directory.Move(device, device + "-away");
+            frmMainMDI main = null;
+            try
+            {
                 Start(ref main);
+                Assert.Equal("Mobile disconnected", Item(main, "stbPhoneStatus").Text);
                 Assert.False(Item(main, "mnuSaveToDevice").Enabled);
+
+                Directory.Move(device + "-away", device);
+                Until(() => Item(main, "mnuSaveToDevice").Enabled);
+                Assert.Equal("Mobile connected", Item(main, "stbPhoneStatus").Text);
+
+                Directory.Move(device, device + "-away");
+                Until(() => !Item(main, "mnuSaveToDevice").Enabled);
                 Assert.Equal("Mobile disconnected", Item(main, "stbPhoneStatus").Text);
             }
             finally
             {
                 Stop(main);
+            }
+        }
+
+        /// <summary>
+        /// Lets the window thread run, up to five seconds, until done holds.
+        /// </summary>
+        private static void Until(Func<bool> done)
+        {
+            for (int wait = 0; wait < 50 && !done(); wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Application.DoEvents();
             }
         }
 
@@ -134,12 +166,16 @@ namespace QuaraVik.Tests
         }
 
         /// <summary>
-        /// Disposing, unlike Close, skips the exit's save and Application.Exit.
+        /// Disposing, unlike Close, skips the exit's save and Application.Exit; the device
+        /// connection is let go as closing does.
         /// </summary>
         private static void Stop(frmMainMDI main)
         {
             if (main != null)
+            {
+                Books.Call(main, "DisconnectToDevice");
                 main.Dispose();
+            }
             Environment.SetEnvironmentVariable("QUARAVIK_DEVICE", null);
             GlobalVariable.IsIntegrated = false;
             GlobalVariable.ShowSplash = true;
