@@ -176,8 +176,18 @@ namespace WeltaDor.WM.Forms
 			// Set by Stop; true keeps the calling form hidden.
 			if (!this._ApplicationClosed)
 			{
-				CallingForm.Show();
+				CallingForm.BeginInvoke(new EventHandler(ShowCallingForm));
 			}
+		}
+
+		private static void ShowCallingForm(object sender, EventArgs e)
+		{
+			CallingForm.Show();
+		}
+
+		private static void HideCallingForm(object sender, EventArgs e)
+		{
+			CallingForm.Hide();
 		}
 
 		
@@ -400,7 +410,7 @@ namespace WeltaDor.WM.Forms
         {
 
             // Hidden while the splash is up; Splash_StopSplash shows it again on close.
-            CallingForm.Hide();
+            CallingForm.BeginInvoke(new EventHandler(HideCallingForm));
         }
 
         private void Splash_Resize(object sender, EventArgs e)
