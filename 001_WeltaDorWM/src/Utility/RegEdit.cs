@@ -159,7 +159,7 @@ namespace WeltaDor.WM.Utility
 				// Values longer than the 255-character buffer are not read in full.
 				System.Text.StringBuilder str = new System.Text.StringBuilder(255);
 				int type;
-				int size = 255;
+				int size = 255 * 2;
 				if (RegQueryValueEx(hKey, valueName, null, out type, str, ref size).Equals(0))
 				{
 					// An existing but empty value counts as missing, so the default is returned.
