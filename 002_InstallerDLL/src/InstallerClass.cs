@@ -143,7 +143,7 @@ public class InstallerClass : global::System.Configuration.Install.Installer
 			string strIniFiles = string.Empty;
 			foreach (object iniFile in arrList)
 			{
-				strIniFiles += "\"" + Path.Combine(installDir, Conversions.ToString(iniFile)) + "\" ";
+				strIniFiles += "\"" + Path.Combine(installDir, Path.GetFileName(Conversions.ToString(iniFile))) + "\" ";
 			}
 			Process proc = null;
 			proc = Process.Start(ceAppMgrPath, strIniFiles);

@@ -32,7 +32,7 @@ namespace QuaraVik.Tests
                 installer.Install(state);
                 Assert.True(File.Exists(Path.Combine(target, "QuaraVik.cab")));
                 Assert.True(File.Exists(Path.Combine(target, "QuaraVik.ini")));
-                Assert.Contains("QuaraVik.ini", File.ReadAllText(log));
+                Assert.Contains(Path.Combine(target, "QuaraVik.ini"), File.ReadAllText(log).Replace('\\', '/'));   // the copy in the sync folder
 
                 installer.Uninstall(state);
                 Assert.False(Directory.Exists(target));
