@@ -71,9 +71,13 @@ namespace QuaraVik
                 {
                     case "System.Boolean":
                         // Check box columns print as "Yes" or "No" rather than the formatted
-                        // True/False value. This cast assumes FormattedValue is a bool for Boolean
-                        // cells.
-                        dbValue = (bool)dataRow.Cells[dataColumn.Name].FormattedValue ? "Yes" : "No";
+                        // True/False value. Any other formatted value (such as a check state or
+                        // text) prints as its text.
+                        object formattedValue = dataRow.Cells[dataColumn.Name].FormattedValue;
+                        if (formattedValue is bool)
+                            dbValue = (bool)formattedValue ? "Yes" : "No";
+                        else
+                            dbValue = Convert.ToString(formattedValue);
                         break;
 
                     default:
