@@ -48,6 +48,7 @@ namespace QuaraVik.Tests
             Assert.Equal(new[] { "Savings 2 0 350 350" }, Run(0, r => r.Account = new List<int> { _Savings }));
             Assert.Equal(new[] { "Grocer 3 190 0 -190" }, Run(2, r => r.Payee = new List<int> { _Grocer }));
             Assert.Equal(new[] { "Food->Dining 2 70 0 -70" }, Run(4, r => r.Category = new List<int> { 23 }));
+            Assert.Equal(new[] { "Cafe 1 40 0 -40", "Grocer 1 30 0 -30" }, Run(2, r => r.Category = new List<int> { 23 }));
             Assert.Equal(new[] { "Checking 4 490 1000 510", "Savings 2 0 350 350" }, Run(0, r => r.MinAmount = 50));
 
             // Detail rows: one per transaction (per split line in the payee and category reports).

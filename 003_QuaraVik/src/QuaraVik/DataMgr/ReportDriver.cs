@@ -512,13 +512,13 @@ namespace QuaraVik.DataMgr
                     if (GetPayeeList(ref inClause))
                         _SQLFilter.Append(string.Format("{0} (tm.TxnPayeeID IN ({1})) \n", (_SQLFilter.Length > 0 ? " AND " : " "), inClause));
 
-                    // Matches only the transaction's own category, so a split transaction
-                    // (TxnCatID -1) passes only when -1 is in the list. The transfer clause
-                    // appended next keeps rows whose effective category (the line's, for splits)
-                    // lies from 0 to StartingAcctID - 1. A split whose lines are all transfers has
-                    // no joined line, so its category is null and the row is dropped.
+                    // Matches a category on the transaction itself or on the joined split line.
+                    // The transfer clause appended next keeps rows whose effective category (the
+                    // line's, for splits) lies from 0 to StartingAcctID - 1. A split whose lines
+                    // are all transfers has no joined line, so its category is null and the row is
+                    // dropped.
                     if (GetCategoryList(ref inClause))
-                        _SQLFilter.Append(string.Format("{0} (tm.TxnCatID IN ({1})) \n", (_SQLFilter.Length > 0 ? " AND " : " "), inClause));
+                        _SQLFilter.Append(string.Format("{0} (tm.TxnCatID IN ({1}) OR ts.TxnCatID IN ({1})) \n", (_SQLFilter.Length > 0 ? " AND " : " "), inClause));
 
                     // Remove Transfer transactions
                     _SQLFilter.Append(string.Format("{0} ((CASE WHEN tm.TxnCatID = - 1 THEN ts .TxnCatId ELSE tm.TxnCatId END) BETWEEN 0 AND {1}) \n", (_SQLFilter.Length > 0 ? " AND " : " "), GlobalVariable.StartingAcctID - 1));
