@@ -150,12 +150,12 @@ namespace QuaraVik.DataMgr
                     record = new TxnSplitRecord();
                     record.TxnID = (int)dr["SchID"];
                     record.TxnCatID = (int)dr["TxnCatID"];
-                    // These casts throw on NULL. A missing category or account, or empty Notes,
-                    // makes the whole read fail.
+                    // These casts throw on NULL. A missing category or account makes the whole
+                    // read fail.
                     record.TxnCatName = (string)dr["TxnCatName"];
                     // The sign is dropped on read: -25.50 comes back as 25.50.
                     record.Amount = Math.Abs(System.Convert.ToDecimal(dr["Amount"]));
-                    record.Notes = (string)dr["Notes"];
+                    record.Notes = System.Convert.ToString(dr["Notes"]);
 
                     arr.Add(record);
                 }
