@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -92,6 +93,7 @@ namespace QuaraVik.Tests
         {
             int parentID = AddCategory("Hobby", "--None--", true);
             int childID = AddCategory("Models", "Hobby", false);
+            AddCategory("Alpha", "Hobby", false);
 
             TxnCategoryRecord record = new TxnCategoryRecord();
             using (TxnCategory categories = new TxnCategory())
@@ -111,7 +113,8 @@ namespace QuaraVik.Tests
             Books.Find<RadioButton>(list, "rbIncome").Checked = true;
             Books.Find<Button>(list, "cmdRefresh").PerformClick();
             DataGridView grid = Books.Find<DataGridView>(list, "dataGrid");
-            Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Hobby->Models".Equals(r.Cells["TxnCatName"].Value));
+            List<object> names = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["TxnCatName"].Value).ToList();
+            Assert.Equal(new object[] { "Hobby", "Hobby->Alpha", "Hobby->Models" }, names.GetRange(names.IndexOf("Hobby"), 3));   // the parent, then its children by name
         }
 
         [Fact]

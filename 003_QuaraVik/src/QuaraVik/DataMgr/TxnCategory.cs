@@ -240,7 +240,7 @@ namespace QuaraVik.DataMgr
 		internal bool GetCategoryTree(ref SqlCeDataReader dr, string filter)
 		{
 			// Sorts by the parent-based key so each parent is followed by its children.
-			return this.GetCategoryTree(ref dr, filter, "SortOrder ");
+			return this.GetCategoryTree(ref dr, filter, "SortOrder, ParentTxnCatID, TxnCatName1 ");
 		}
 		private bool GetCategoryTree(ref SqlCeDataReader dr, string filter, string sort)
 		{
