@@ -1079,6 +1079,7 @@ namespace QuaraVik.DataMgr {
                 ((IDisposable)cmd).Dispose();
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
 			}
 		}
 
@@ -1235,6 +1236,7 @@ namespace QuaraVik.DataMgr {
                 ((IDisposable)cmd).Dispose();
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
             return true;
         }
@@ -1416,6 +1418,7 @@ namespace QuaraVik.DataMgr {
 
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
         }
 
@@ -1558,6 +1561,7 @@ namespace QuaraVik.DataMgr {
 
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
             return true;
         }
@@ -1611,6 +1615,7 @@ namespace QuaraVik.DataMgr {
             {
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
         }
         
@@ -1721,6 +1726,7 @@ namespace QuaraVik.DataMgr {
 
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
 
                 if (clsAccount != null)
                     clsAccount.Dispose();
