@@ -76,10 +76,15 @@ namespace QuaraVik.ExcelTemplates
             set { _container = value; }
         }
 
+        private static string XmlEscape(string value)
+        {
+            return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+        }
+
 
         /// <summary>
-        /// Fills the PayToCustomer template with one row per record. Values are inserted without
-        /// XML escaping, and Number cells receive the raw text, which is empty when the field is
+        /// Fills the PayToCustomer template with one row per record. Text values are XML-escaped,
+        /// and Number cells receive the raw text, which is empty when the field is
         /// null.
         /// </summary>
         public string GetTemplateOutputPaymentLog()
@@ -147,33 +152,29 @@ namespace QuaraVik.ExcelTemplates
                     Rate = Convert.IsDBNull(dr["Rate"]) ? "" : dr["Rate"].ToString().Trim();
                     ExDate = Convert.IsDBNull(dr["ExDate"]) ? "" : dr["ExDate"].ToString().Trim();
 
-                    // Keeps only the text before the first space by removing that space and the 12
-                    // characters after it, so a value such as "01/02/2020 00:00:00 AM" becomes
-                    // "01/02/2020". This relies on the reader's date text being exactly 12
-                    // characters longer than the date part. A value with no space makes IndexOf
-                    // return -1 and Remove throw, and a shorter tail also throws.
-                    ExDate = ExDate.Equals("") ? "" : ExDate.Remove(ExDate.IndexOf(" "), 12);
+                    // Keeps only the text before the first space, so a value such as
+                    // "01/02/2020 00:00:00 AM" becomes "01/02/2020". A value with no space is
+                    // kept whole.
+                    ExDate = ExDate.Equals("") ? "" : ExDate.Split(' ')[0];
 
                     RecDate = Convert.IsDBNull(dr["RecDate"]) ? "" : dr["RecDate"].ToString().Trim();
 
-                    // Strips the time portion in the same way as ExDate, with the same dependence
-                    // on the length of the time text.
-                    RecDate = RecDate.Equals("") ? "" : RecDate.Remove(RecDate.IndexOf(" "), 12);
+                    // Strips the time portion in the same way as ExDate.
+                    RecDate = RecDate.Equals("") ? "" : RecDate.Split(' ')[0];
 
                     PayDate = Convert.IsDBNull(dr["PayDate"]) ? "" : dr["PayDate"].ToString().Trim();
 
-                    // Strips the time portion in the same way as ExDate, with the same dependence
-                    // on the length of the time text.
-                    PayDate = PayDate.Equals("") ? "" : PayDate.Remove(PayDate.IndexOf(" "), 12);
+                    // Strips the time portion in the same way as ExDate.
+                    PayDate = PayDate.Equals("") ? "" : PayDate.Split(' ')[0];
 
                     // The claim reference number is written into the payment type column.
                     PaymentType = ClmRefNbr;
 
                     sbDetails.Append("<Row>");
                     //this is %FundAccountNo
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + AcctNbr + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(AcctNbr) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %FASecRegLocation
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + RegLocCode + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(RegLocCode) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %Net
                     sbDetails.Append("<Cell><Data ss:Type=\"Number\">" + Net + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %Units
@@ -187,13 +188,13 @@ namespace QuaraVik.ExcelTemplates
                     //this is %TransactionType
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %Narrative
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + Description + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(Description) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %MonthlyApexCategory
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %Cover_Details
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %FundSource
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + FundSource + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(FundSource) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is FK_SCNo
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %EventType
@@ -203,17 +204,17 @@ namespace QuaraVik.ExcelTemplates
                     //this is %SettCurrencyExchRate
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %FKPSym
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + SecCode + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(SecCode) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %Rate
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + Rate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(Rate) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %ExDate
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + ExDate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(ExDate) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     // RecDate and PayDate follow ExDate here. The template's column order must
                     // match this append order.
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + RecDate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + PayDate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(RecDate) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(PayDate) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     //this is %PaymentType
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + PaymentType + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(PaymentType) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                     // Four blank cells fill template columns before Gross and Tax. Removing any of
                     // them shifts Gross and Tax into the wrong columns.
                     sbDetails.Append("<Cell><Data ss:Type=\"String\">" + strEmpty + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
@@ -321,15 +322,15 @@ namespace QuaraVik.ExcelTemplates
 
                 sbDetails.Append("<Row>");
                 //this is %Valor
-                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + SecCode + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(SecCode) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %Security Name
-                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + SecDesc + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(SecDesc) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %AccountNo
-                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + AcctNbr + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(AcctNbr) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %PaymentCcy
-                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + CcyCode + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(CcyCode) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %FundCompanyCode
-                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + BrkGrpCode + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(BrkGrpCode) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %RecDate
                 sbDetails.Append("<Cell><Data ss:Type=\"String\">" + RecDate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                 //this is %PayDate
@@ -362,13 +363,13 @@ namespace QuaraVik.ExcelTemplates
                 if (_OutstandingClaimsReportType.Equals("ALL"))
                 {
                     //this is %SEND_DATE
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + SentDate + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(SentDate) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                }
 
                 if (_OutstandingClaimsReportType.Equals("ALL"))
                 {
                     //this is %Status
-                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + Status + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
+                    sbDetails.Append("<Cell><Data ss:Type=\"String\">" + XmlEscape(Status) + "</Data><NamedCell ss:Name=\"Print_Area\"/></Cell>");
                }
                 sbDetails.Append("</Row>");
 
@@ -469,7 +470,7 @@ namespace QuaraVik.ExcelTemplates
                         break;
                 }
                 sbTemplate.Append("<Cell><Data ss:Type=\"" + ColType + "\">"
-                + (Convert.IsDBNull(dr[i]) ? "" : dr[i].ToString().Trim()) + "</Data></Cell>");
+                + (Convert.IsDBNull(dr[i]) ? "" : XmlEscape(dr[i].ToString().Trim())) + "</Data></Cell>");
             }
             sbTemplate.Append("</Row>");
             
@@ -498,7 +499,7 @@ namespace QuaraVik.ExcelTemplates
                             break;
                     }
                     sbTemplate.Append("<Cell><Data ss:Type=\"" + ColType + "\">"
-                    + (Convert.IsDBNull(dr[i]) ? "" : dr[i].ToString().Trim()) + "</Data></Cell>");
+                    + (Convert.IsDBNull(dr[i]) ? "" : XmlEscape(dr[i].ToString().Trim())) + "</Data></Cell>");
                 }
                 sbTemplate.Append("</Row>");
             }
