@@ -485,15 +485,12 @@ namespace QuaraVik
             }
         }
 
-        /// <summary>
-        /// These setters do not refresh the cached fields, so a getter keeps returning the value it
-        /// read first until the app restarts.
-        /// </summary>
         internal static void SetTransSort(SortType sortType)
         {
             try
             {
                 RegEdit.SetValue(RegEdit.RegistryKey.CurrentUser, GlobalVariable.RegistrySubKey, "TransSort", ((int)sortType).ToString());
+                _TransSort = ((int)sortType).ToString();
             }
             catch (Exception)
             {
@@ -505,6 +502,7 @@ namespace QuaraVik
             try
             {
                 RegEdit.SetValue(RegEdit.RegistryKey.CurrentUser, GlobalVariable.RegistrySubKey, "AcctSort", ((int)sortType).ToString());
+                _AcctSort = ((int)sortType).ToString();
             }
             catch (Exception)
             {
@@ -517,6 +515,7 @@ namespace QuaraVik
             {
                 // Stored as "1" or "0", matching the exact "0" check in IsShowClearedBalance.
                 RegEdit.SetValue(RegEdit.RegistryKey.CurrentUser, GlobalVariable.RegistrySubKey, "ShowClearedBalance", show?"1":"0");
+                _ShowClearedBalance = show ? "1" : "0";
             }
             catch (Exception)
             {
@@ -528,6 +527,7 @@ namespace QuaraVik
             try
             {
                 RegEdit.SetValue(RegEdit.RegistryKey.CurrentUser, GlobalVariable.RegistrySubKey, "TransFilter", setfilter ? "1" : "0");
+                _TransFilter = setfilter ? "1" : "0";
             }
             catch (Exception)
             {
