@@ -55,6 +55,13 @@ namespace QuaraVik.Tests
             Assert.Equal("1,150.00", Books.Find<Label>(list, "lblCurrentTot").Text);
             Books.Answering(list.Delete, "Yes");
             Assert.Equal(0, grid.Rows.Count);
+
+            // Two groups: the first group's subtotal row leaves the rows above it free to scroll.
+            Books.Account("Wallet", 0);
+            Books.Scalar("UPDATE Account SET AcctGrpID = 2 WHERE AcctID = " + Books.Account("Cash", 0));
+            list.LoadRecords();
+            Assert.Equal(4, grid.Rows.Count);
+            Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => r.Frozen);
         }
 
         [Fact]

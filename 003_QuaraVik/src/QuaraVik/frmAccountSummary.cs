@@ -620,9 +620,9 @@ namespace QuaraVik
                         dataGridRow.Cells[(int)gridMapping.OpeningBal].Value    = subTotalO;
                         dataGridRow.Cells[(int)gridMapping.ClearedBal].Value    = subTotalC;
                         dataGridRow.Cells[(int)gridMapping.CurrentBal].Value    = subTotalX;
-                        // Unlike the subtotal row inside the loop, this last one is not frozen.
+                        // Like the last subtotal row after the loop, this one is not frozen.
                         dataGridRow.Cells[(int)gridMapping.AllowSort].Value     = false; // Subtotals are not sorted
-                        dataGridRow.Frozen = true; // To exclude it from sorting
+                        dataGridRow.Frozen = false; // Columns are not sortable, so the row scrolls normally
 
                         // Set the foreground color of the dollars to red if it is negative
                         // in the case of the subtotal line, this would happen when the
