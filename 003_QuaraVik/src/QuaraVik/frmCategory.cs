@@ -197,11 +197,14 @@ namespace QuaraVik
                 this._ParentTxnCatID =
                     Convert.ToInt32(ListCategories.FocusedItem.SubItems[COL_PARENT_ID].Text);
 
-                // Refreshes the parent list only when main categories may have changed since it
-                // was last built.
-                if (_ReloadParent)
+                // Refreshes the parent list when main categories may have changed since it was
+                // last built, or when a main category is edited and must be left out of it.
+                if (_ReloadParent || _ParentTxnCatID == 0)
                 {
                     PopulateParentCategory(null);
+                    // A list that leaves out a main category is rebuilt before the next New or Edit.
+                    if (_ParentTxnCatID == 0)
+                        _ReloadParent = true;
                 }
                 // Selects the combo entry whose value equals the current parent id. Id 0 matches
                 // the "--None--" entry.
