@@ -88,6 +88,9 @@ namespace QuaraVik.Tests
             Books.Answering(() => Books.Find<ToolStrip>(list, "toolStrip1").Items["tbrPurge"].PerformClick(), "Yes");
             Assert.Equal(1, grid.Rows.Count);
             Assert.Equal("Gas Co", grid.Rows[0].Cells[1].Value);
+            Books.Find<CheckBox>(list, "chkUnused").Checked = true;
+            Books.Find<Button>(list, "cmdRefresh").PerformClick();
+            Books.Call(list, "dataGrid_KeyDown", grid, new KeyEventArgs(Keys.Return));   // Enter on the empty list
             using (Payee payees = new Payee())
             {
                 Exception ex = Assert.Throws<Exception>(() => payees.Delete(used));

@@ -588,7 +588,8 @@ namespace QuaraVik
                     Delete();
                     break;
                 case Keys.Return:
-                    this.dataGrid.CurrentRow.Selected = true;
+                    if (this.dataGrid.CurrentRow != null)
+                        this.dataGrid.CurrentRow.Selected = true;
                     // Handled stops the grid's own Enter handling from moving to the next row
                     // before the edit opens.
                     e.Handled = true;
@@ -665,8 +666,8 @@ namespace QuaraVik
                 try
                 {
                     _acct = new Payee();
-                    // This deletes every row currently in the grid, whatever filter was last
-                    // loaded, not only rows with no transactions.
+                    // Every row in the grid is tried; Payee.Delete refuses a payee that is still in
+                    // use, and the catch below skips it.
                     foreach (DataGridViewRow _r in dataGrid.Rows)
                     {
                         // Each delete is caught on its own, so one failing payee does not stop the
