@@ -1,7 +1,10 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using QuaraVik;
 using QuaraVik.DataMgr;
 using Xunit;
@@ -85,6 +88,21 @@ namespace QuaraVik.Tests
             Assert.True((bool)Books.Call(reconcile, "CreateTransaction", 15m));
             Assert.Equal(new decimal[] { 100, 95 }, Books.Balance(acct));
             Assert.Equal("Adjustment", Books.Scalar("SELECT PayeeName FROM Payee WHERE PayeeID = (SELECT TxnPayeeID FROM TxnMaster WHERE TxnID = (SELECT MAX(TxnID) FROM TxnMaster))"));
+
+            // A statement of 1.100,00 typed under a culture with a decimal comma is 1100.
+            reconcile._CurrBalance = 100;
+            Books.Find<TextBox>(reconcile, "txtStmtBalance").Text = "1.100,00";
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Books.Answering(() => Books.Call(reconcile, "Reconcile"), "Yes");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new decimal[] { 1100, 1095 }, Books.Balance(acct));
         }
 
         [Fact]

@@ -49,8 +49,8 @@ namespace QuaraVik
         private void InitializeControls()
         {
             this.Text = "Reconcile";
-            // The "N" format adds group separators, which is why Reconcile removes commas before
-            // parsing.
+            // The "N" format adds group separators, which is why Reconcile removes the culture's
+            // group separator before parsing.
             txtStmtBalance.Text = _CurrBalance.ToString("N");
             // Selecting the text lets typing replace the prefilled balance.
             txtStmtBalance.SelectAll();
@@ -59,9 +59,9 @@ namespace QuaraVik
         {
             try
             {
-                // Example: "1,234.50" becomes "1234.50" and parses to 1234.50. Only commas are
-                // removed.
-                decimal dStmtBal = Convert.ToDecimal(txtStmtBalance.Text.Replace(",", ""));
+                // Example: "1,234.50" becomes "1234.50" and parses to 1234.50. Only the current
+                // culture's group separator is removed.
+                decimal dStmtBal = Convert.ToDecimal(txtStmtBalance.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, ""));
                 // Positive when the statement is higher. Example: statement 1000.00, current
                 // 950.00 gives 50.00.
                 decimal dDiff = dStmtBal - _CurrBalance;
