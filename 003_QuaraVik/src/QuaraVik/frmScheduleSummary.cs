@@ -902,7 +902,7 @@ namespace QuaraVik
 							DateTime dt = Convert.ToDateTime(rec.SchNextDate);
 							if(dt.Date > DateTime.Today.Date)
 							{
-								listView1.Items.Remove(listView1.FocusedItem);
+								RemoveFocusedItem();
 								SelectListViewItem();
 								removed = true;
 							}
@@ -1028,6 +1028,18 @@ namespace QuaraVik
 			this.mnuProcess.Enabled = bEnable;
 			this.mnuProcessAll.Enabled = bEnable;
 		}
+
+		/// <summary>
+		/// Removes the focused row and takes its amount off the total label.
+		/// </summary>
+		private void RemoveFocusedItem()
+		{
+			ListViewItem lvi = listView1.FocusedItem;
+			decimal total = Convert.ToDecimal( lblTotal.Text ) - Convert.ToDecimal( lvi.SubItems[COL_AMOUNT].Text );
+			lblTotal.Text = total.ToString("F");
+			lblTotal.ForeColor = (total < 0M)?Program.COLOR_DEBIT:Program.COLOR_CREDIT;
+			listView1.Items.Remove(lvi);
+		}
 		#endregion
 
 		#region Overrided Methods ...
@@ -1114,7 +1126,7 @@ namespace QuaraVik
 						}
 						else
 						{
-							listView1.Items.Remove(listView1.FocusedItem);
+							RemoveFocusedItem();
 						}
 						this.SelectListViewItem();
 					}
@@ -1163,7 +1175,7 @@ namespace QuaraVik
 						}
 						else
 						{
-							listView1.Items.Remove(listView1.FocusedItem);
+							RemoveFocusedItem();
 						}
 						this.SelectListViewItem();
 						// IsDirty tells the caller that a transfer was processed on this form.
