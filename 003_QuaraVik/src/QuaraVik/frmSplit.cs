@@ -596,9 +596,9 @@ namespace QuaraVik
 				sr.TxnCatName = odItem.Text.Trim();
 				sr.Amount = Convert.ToDecimal(odItem.SubItems[1].ToString());
 				sr.Notes = string.Empty; 
-				// Rows with no Tag or a zero amount are left out of the saved split and the total,
-				// so a blank row left at the bottom never blocks Done.
-				if (odItem.Tag != null && sr.Amount != 0)
+				// Rows with no category (no Tag, or Tag 0) or a zero amount are left out of the saved
+				// split and the total, so a blank row left at the bottom never blocks Done.
+				if (odItem.Tag != null && sr.TxnCatID != 0 && sr.Amount != 0)
 				{
 					// If the transfer account is the same account as the one the transaction is being split in, inform the
 					// user and exit.
