@@ -514,13 +514,15 @@ namespace QuaraVik
             //-- Save any info on the form to the database
 
             //-- Common Information between Txn and Schedule is Saved.       
+            bool saved;
             if (_DisplayType == DisplayTypeConstants.Transaction)
-                SaveTransaction();
+                saved = SaveTransaction();
             else
-                SaveScheduledTransfer();
+                saved = SaveScheduledTransfer();
 
             Cursor.Current = Cursors.Default;
-            DialogResult = DialogResult.OK;
+            if (saved)
+                DialogResult = DialogResult.OK;
         }
 
         private void Cancel_Click(object sender, System.EventArgs e)
@@ -734,12 +736,12 @@ namespace QuaraVik
                     strMessage = String.Format("Amount is 0. Please enter a valid transaction amount!");
                     throw (new Exception(strMessage));
                 }
+                _AcctID = (int)((ListItem) cboAcctName.Items[cboAcctName.SelectedIndex]).Value;
                 if (eCboCategory.SelectedIndex >= 0)
                 {
                     ListItem itemAcctName = (ListItem) cboAcctName.Items[cboAcctName.SelectedIndex];
                     ListItem itemTxnCat = (ListItem) eCboCategory.Items[eCboCategory.SelectedIndex];
                     ctrlFocus = eCboCategory;
-                    _AcctID = (int)itemAcctName.Value;
                     if (itemAcctName.Value.Equals(itemTxnCat.Value))
                     {
                         strMessage = String.Format("Can't transfer to the same account. Please select a different account or category!");
@@ -1341,6 +1343,8 @@ namespace QuaraVik
 
         private void mnuSplit_Click(object sender, System.EventArgs e)
         {
+            if (this.cboAcctName.SelectedIndex < 0)
+                return;
             Cursor.Current = Cursors.WaitCursor;
             frmSplit frmTemp = new frmSplit(this);
             frmTemp.TxnID = _TxnID;
