@@ -436,7 +436,10 @@ namespace QuaraVik
           Delete();
           break;
         case Keys.Return:
-          dataGrid.CurrentRow.Selected = true;
+          if (dataGrid.CurrentRow != null)
+          {
+            dataGrid.CurrentRow.Selected = true;
+          }
           // This is marked handled so the grid does not also move to the next row before Open2Edit
           // reads CurrentRow.
           e.Handled = true;
