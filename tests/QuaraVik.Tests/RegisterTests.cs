@@ -146,6 +146,36 @@ namespace QuaraVik.Tests
             Assert.Contains("format", e.Message);
         }
 
+        [Fact]
+        public void ImportedRowEditedBeforeSavingKeepsItsNewPayeeNotesAndStatus()
+        {
+            Books.NewDatabase();
+            frmTxnMasterSummary register = new frmTxnMasterSummary();
+            register.AcctID = Books.Account("Checking", 0);
+            string file = Path.Combine(Path.GetDirectoryName(GlobalVariable.CurrentDB), "new.qif");
+            File.WriteAllText(file, "!Type:Bank\r\nD1/15/2026\r\nT-12.50\r\nCX\r\nPCorner Shop\r\n^\r\n");
+
+            bool edited = false;
+            Books.Answering(() => Books.Call(register, "ImportQIF", file), "OK", f =>
+            {
+                if (edited)
+                    return;
+                edited = true;
+                f.BeginInvoke((Action)delegate
+                {
+                    Books.Call(f, "cmdEdit_Click", f, EventArgs.Empty);   // as entering the row does; its new payee shows as "--New--"
+                    Books.Find<TextBox>(f, "txtTxnAmount").Text = "13.50";
+                    Books.Find<Button>(f, "cmdAdd").PerformClick();
+                    Books.Find<Button>(f, "cmdSave").PerformClick();
+                });
+            });
+
+            Assert.Equal("Corner Shop", Books.Scalar("SELECT PayeeName FROM Payee p JOIN TxnMaster t ON t.TxnPayeeID = p.PayeeID"));
+            Assert.Equal(13.50m, Convert.ToDecimal(Books.Scalar("SELECT TxnAmount FROM TxnMaster")));
+            Assert.Equal("Imported from QIF file.", Books.Scalar("SELECT Notes FROM TxnMaster"));
+            Assert.Equal(1, Convert.ToInt32(Books.Scalar("SELECT StatusID FROM TxnMaster")));
+        }
+
         [Theory]
         [InlineData("|D1/15/2026||T-12.50||CX||PShop||^|", -12.50, "Shop", 1)]
         [InlineData("|D1/15/2026||U7||C||PShop||^|", 7, "Shop", 0)]

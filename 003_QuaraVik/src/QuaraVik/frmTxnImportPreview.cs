@@ -506,6 +506,9 @@ namespace QuaraVik
 							// catch below shows the message, and the form stays open.
 							throw new Exception("Error in importing.");
 						}
+						// Saved rows leave the list, so a repeated Import does not save them again.
+						_ArrayTxnSplit.RemoveAt(x);
+						x--;
 					}
 				}						
 			
@@ -516,6 +519,7 @@ namespace QuaraVik
 			catch (Exception e1)
 			{
 				Common.RefreshAllScreens(this.MdiParent);
+				LoadRecords();
 				MessageBox.Show(e1.Message, "Import", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
@@ -768,6 +772,16 @@ namespace QuaraVik
 		
 		private void cmdAdd_Click(object sender, System.EventArgs e)
 		{	
+			// The entry being edited is found before ValidateInputs removes it, so its status is kept.
+			ImportedTxnMaster original = new ImportedTxnMaster();
+			for(int i = 0; i < _ArrayTxnSplit.Count; i++)
+			{
+				if(_TxnID.Equals(((ImportedTxnMaster)_ArrayTxnSplit[i]).TxnID))
+				{
+					original = (ImportedTxnMaster)_ArrayTxnSplit[i];
+				}
+			}
+			
 			if(ValidateInputs() == false) {return;}
 			
 			ImportedTxnMaster txnRecord = new ImportedTxnMaster();
@@ -779,8 +793,10 @@ namespace QuaraVik
 			txnRecord.TxnID = _TxnID;
 			txnRecord.TxnDate = dtpTxnDate.Text;
 			txnRecord.TxnPayeeID = (int)li.Value;
-			txnRecord.TxnPayeeName = li.Text;
-			txnRecord.Notes = "";
+			// "--New--" keeps the row's own new payee name.
+			txnRecord.TxnPayeeName = cboPayee.SelectedIndex > 0 ? li.Text : (string)dr.Cells[(int)gridMapping.PayeeName].Value;
+			txnRecord.Notes = (string)dr.Cells[(int)gridMapping.Notes].Value;
+			txnRecord.StatusID = original.StatusID;
 			// Amounts are shown with the "N" format, which adds group separators, so commas are
 			// removed before parsing. For example, "1,234.50" becomes 1234.50.
 			txnRecord.TxnAmount = Convert.ToDecimal(txtTxnAmount.Text.Replace(",", "").Trim());
