@@ -1088,6 +1088,7 @@ namespace QuaraVik
             string lineData = null;
             string pageHeader = "";
             int accntType = 0;
+            StreamReader rsr = null;
 
             frmMainMDI frmMdiMain = (frmMainMDI)this.MdiParent;
             Cursor.Current = Cursors.WaitCursor;
@@ -1100,7 +1101,7 @@ namespace QuaraVik
                 string fileDateTime = File.GetLastWriteTime(filename).ToString();
                 _ArrayTxnImported = new ArrayList();
                 // Open file for reading
-                StreamReader rsr = new StreamReader(filename);
+                rsr = new StreamReader(filename);
                 // Value header and detail
                 string groupHeader = "";
                 string groupDetail = "";
@@ -1207,6 +1208,8 @@ namespace QuaraVik
             }
             finally
             {
+                if (rsr != null)
+                    rsr.Close();
                 Cursor.Current = Cursors.Default;
                 Common.UpdateProgress(frmMdiMain, "", 0);
             }
@@ -1353,7 +1356,10 @@ namespace QuaraVik
                     // "no data" in the same warning box.
                     if (sbData.Length > 0)
                     {
-                        Common.WriteFile(dlgSave.FileName, sbData.ToString());
+                        if (!Common.WriteFile(dlgSave.FileName, sbData.ToString()))
+                        {
+                            throw new Exception("Unable to write the export file.");
+                        }
                         throw new Exception("Export is successfull.");
                     }
                     else
