@@ -1074,7 +1074,8 @@ namespace QuaraVik
                     break;
 
                 case Keys.Return:
-                    dataGrid.CurrentRow.Selected = true;
+                    if (dataGrid.CurrentRow != null)
+                        dataGrid.CurrentRow.Selected = true;
                     // Setting Handled stops the grid's default Enter behavior of moving to the
                     // next row before the register opens.
                     e.Handled = true;

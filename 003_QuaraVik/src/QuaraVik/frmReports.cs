@@ -1242,7 +1242,8 @@ namespace QuaraVik
             // reselects the current row.
             if (e.KeyCode == Keys.Return)
             {
-                dataGrid.CurrentRow.Selected = true;
+                if (dataGrid.CurrentRow != null)
+                    dataGrid.CurrentRow.Selected = true;
                 e.Handled = true;
             }
         }

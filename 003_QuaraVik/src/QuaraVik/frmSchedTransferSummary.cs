@@ -1352,7 +1352,8 @@ namespace QuaraVik
 					break;
 
 				case Keys.Return:
-					dataGrid.CurrentRow.Selected = true;
+					if (dataGrid.CurrentRow != null)
+						dataGrid.CurrentRow.Selected = true;
 					e.Handled = true;
 					Open2Edit();
 					break;
