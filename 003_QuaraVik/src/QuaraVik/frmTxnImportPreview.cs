@@ -797,9 +797,9 @@ namespace QuaraVik
 			txnRecord.TxnPayeeName = cboPayee.SelectedIndex > 0 ? li.Text : (string)dr.Cells[(int)gridMapping.PayeeName].Value;
 			txnRecord.Notes = (string)dr.Cells[(int)gridMapping.Notes].Value;
 			txnRecord.StatusID = original.StatusID;
-			// Amounts are shown with the "N" format, which adds group separators, so commas are
-			// removed before parsing. For example, "1,234.50" becomes 1234.50.
-			txnRecord.TxnAmount = Convert.ToDecimal(txtTxnAmount.Text.Replace(",", "").Trim());
+			// Amounts are shown with the "N" format, which adds group separators, so the culture's
+			// group separator is removed before parsing. For example, "1,234.50" becomes 1234.50.
+			txnRecord.TxnAmount = Convert.ToDecimal(txtTxnAmount.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, "").Trim());
 			
 			dr.Cells[(int)gridMapping.TxnDate].Value = txnRecord.TxnDate;
 			dr.Cells[(int)gridMapping.PayeeID].Value = txnRecord.TxnPayeeID;

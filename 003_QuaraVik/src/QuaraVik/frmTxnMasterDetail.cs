@@ -314,11 +314,12 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// The "N" format shows group separators, so commas are stripped before parsing.
+        /// The "N" format shows group separators, so the culture's group separator is stripped
+        /// before parsing.
         /// </summary>
         private decimal GetAmount()
         {
-            return Convert.ToDecimal(txtTxnAmount.Text.Replace(",", "").Trim());
+            return Convert.ToDecimal(txtTxnAmount.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, "").Trim());
         }
 
         /// <summary>

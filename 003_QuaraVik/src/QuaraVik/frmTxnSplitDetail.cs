@@ -257,7 +257,7 @@ namespace QuaraVik
                 _ArrayTxnSplit = (ArrayList)_ArrayTxnSplitTemp.Clone();
                 // The total comes from the label text, so it carries the rounding of the "N"
                 // format. For example, "1,234.50" parses to 1234.50.
-                decimal splitTotal = Convert.ToDecimal(lblTotAmount.Text.Replace(",", ""));
+                decimal splitTotal = Convert.ToDecimal(lblTotAmount.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, ""));
                 this._SplitTotal = splitTotal;
                 // The dialog returns OK whether the user answers Yes or No; only AdjustTotal
                 // records the choice.
@@ -531,8 +531,9 @@ namespace QuaraVik
             ts.TxnCatID = (int)oItem.Value;
             ts.TxnCatName = oItem.Text;
             ts.Notes = txtNotes.Text.Trim();
-            // Commas are stripped because cmdEdit_Click fills this box using the "N" format.
-            ts.Amount = Convert.ToDecimal(txtTxnAmount.Text.Replace(",", "").Trim());
+            // Group separators are stripped because cmdEdit_Click fills this box using the "N"
+            // format.
+            ts.Amount = Convert.ToDecimal(txtTxnAmount.Text.Replace(System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator, "").Trim());
 
             dgTmp.Cells[(int)gridMapping.TxnCatID].Value = ts.TxnCatID;
             dgTmp.Cells[(int)gridMapping.TxnCatName].Value = ts.TxnCatName;
