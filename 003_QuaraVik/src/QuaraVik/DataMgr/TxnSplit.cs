@@ -77,7 +77,7 @@ namespace QuaraVik.DataMgr
                     record.TxnCatID = (int)dr["TxnCatID"];
                     record.TxnCatName = (string)dr["TxnCatName"];
                     record.Amount = Math.Abs(System.Convert.ToDecimal(dr["Amount"]));
-                    record.Notes = (string)dr["Notes"];
+                    record.Notes = System.Convert.ToString(dr["Notes"]);
 
                     arr.Add(record);
                 }
