@@ -320,7 +320,8 @@ namespace QuaraVik
                     // is written.
                     if (sbFileContent.ToString().Equals("cancel"))
                         return false;
-                    Common.WriteFile(sFileName, sbFileContent.ToString());
+                    if (!Common.WriteFile(sFileName, sbFileContent.ToString()))
+                        throw new Exception("Unable to write the export file.");
                 }
                 else
                     DisplayMessage("No data available to export!", 0);
