@@ -91,25 +91,23 @@ namespace WeltaDor.WM.Utility
 		/// </summary>
 		public static int CreateSubKey(RegEdit.RegistryKey registrySection, string subKey)
 		{
-			int recordNo = 0;
-			int dwDisposition = 0;
-			RegEdit.RegistryKey HKey_Registry = registrySection;
-			string subkey = subKey;
+			int hKey = 0;
+			int result = 0;
 			int dwReserved = 0;
-			string unknown = "";
+			string keyClass = "";
 			int dwOptions = 0;
 			int samDesired = 0;
 			int lpSecAttr = 0;
 			int disposition = 0;
 
-			dwDisposition = RegCreateKeyEx((uint) HKey_Registry, subkey,
-				dwReserved, unknown, dwOptions, samDesired, (uint) lpSecAttr, out recordNo,
+			result = RegCreateKeyEx((uint) registrySection, subKey,
+				dwReserved, keyClass, dwOptions, samDesired, (uint) lpSecAttr, out hKey,
 				out disposition);
 
 			// A nonzero return code means failure, and 0 is returned in place of a handle.
-			if (dwDisposition.Equals(0))
+			if (result.Equals(0))
 			{
-				return recordNo;
+				return hKey;
 			}
 			else
 			{
