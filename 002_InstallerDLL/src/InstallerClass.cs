@@ -114,12 +114,10 @@ public class InstallerClass : global::System.Configuration.Install.Installer
 			// "C:\Sync\WeltaDor\App".
 			installDir = Path.Combine(installDir, Path.GetFileNameWithoutExtension(iniFileName));
 			Directory.CreateDirectory(installDir);
-			string[] directory;
-			string sourceFile;
-			directory = Directory.GetFiles(APP_DIR);
-			foreach (string filePath in directory)
+			string[] files;
+			files = Directory.GetFiles(APP_DIR);
+			foreach (string sourceFile in files)
 			{
-				sourceFile = filePath;
 				if (sourceFile.EndsWith(".cab", StringComparison.CurrentCultureIgnoreCase) | sourceFile.EndsWith(".ini", StringComparison.CurrentCultureIgnoreCase))
 				{
 					// Overwrite is on so that reinstalling over an earlier copy does not fail.
@@ -194,12 +192,10 @@ public class InstallerClass : global::System.Configuration.Install.Installer
 					installDir = Path.Combine(installDir, Path.GetFileNameWithoutExtension(iniFileName));
 					if (Directory.Exists(installDir))
 					{
-						string[] directory;
-						string fileName;
-						directory = Directory.GetFiles(installDir);
-						foreach (string filePath in directory)
+						string[] files;
+						files = Directory.GetFiles(installDir);
+						foreach (string fileName in files)
 						{
-							fileName = filePath;
 							File.Delete(fileName);
 						}
 						// Directory.Delete without recursion needs an empty folder, so the files
