@@ -93,7 +93,7 @@ namespace WeltaDor.WM.Controls
             }
             // Raised in both cases, so listeners see every selection change, including those made
             // while completing.
-            this.OnSelectedIndexChagned(EventArgs.Empty);
+            this.OnSelectedIndexChanged(EventArgs.Empty);
         }
 
 
@@ -366,7 +366,7 @@ namespace WeltaDor.WM.Controls
             base.OnResize(e);
         }
 
-        protected virtual void OnSelectedIndexChagned(EventArgs e)
+        protected virtual void OnSelectedIndexChanged(EventArgs e)
         {
             if (SelectedIndexChanged != null)
             {
