@@ -394,7 +394,7 @@ namespace WeltaDor.WM.Forms
 
 		private void DrawBorder(Graphics gr)
 		{
-			Rectangle r = (Rectangle)this.pnlRegister.ClientRectangle;
+			Rectangle r = this.pnlRegister.ClientRectangle;
 			// Shrinking by 1 keeps the right and bottom edges of the rectangle inside the panel's
 			// client area, where they would otherwise be clipped.
 			r.Height = r.Height-1;
