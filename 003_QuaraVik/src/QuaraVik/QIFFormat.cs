@@ -17,14 +17,14 @@ namespace QuaraVik
         /// matching QIFAccountGroup name, with underscores read as spaces. An unmatched name yields
         /// default(DefaultAccountGroup), the zero value.
         /// </summary>
-        private static DefaultAccountGroup GetType(string typeName)
+        private static DefaultAccountGroup GetAccountGroup(string typeName)
         {
             DefaultAccountGroup acctGrpID = default(DefaultAccountGroup);
             Array Names = Enum.GetNames(typeof(QIFAccountGroup));
-            Array qifTypeNames = Enum.GetValues(typeof(QIFAccountGroup));
+            Array qifTypeValues = Enum.GetValues(typeof(QIFAccountGroup));
             string qifTypeName = "";
 
-            for (int i = 0; i < qifTypeNames.Length; i++)
+            for (int i = 0; i < qifTypeValues.Length; i++)
             {
                 qifTypeName = Names.GetValue(i).ToString().Replace("_", " ");
                 if (qifTypeName.Equals(typeName))
@@ -79,7 +79,7 @@ namespace QuaraVik
                     type = headerdata.Substring(pos1 + 6);
                 }
 
-                acctGrpID = (int) GetType(type);
+                acctGrpID = (int) GetAccountGroup(type);
             }
             catch
             {
@@ -146,7 +146,7 @@ namespace QuaraVik
                 }
 
 
-                acctGrpID = (int) GetType(type);
+                acctGrpID = (int) GetAccountGroup(type);
             }
             catch
             {
@@ -262,7 +262,7 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// Inverse of GetType: the group id is cast straight to QIFAccountGroup, and underscores
+        /// Inverse of GetAccountGroup: the group id is cast straight to QIFAccountGroup, and underscores
         /// become spaces.
         /// </summary>
         public static string WriteTxnHeader(string acctName, int acctGrpID)
