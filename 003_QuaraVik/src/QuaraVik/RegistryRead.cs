@@ -28,7 +28,7 @@ namespace QuaraVik
 
         //For account transactions
         private const int DATE_COL_WIDTH = 67;
-        private const int SRCOLL_WIDTH = 10;
+        private const int SCROLL_WIDTH = 10;
         /// <summary>
         /// Read once when the class is first used, so later screen rotation does not change the
         /// default widths.
@@ -289,7 +289,7 @@ namespace QuaraVik
             {
                 // The date column is fixed and the rest is split 55/45 after leaving room for the
                 // scrollbar. With a 240 pixel screen: 240-67-10 = 163, giving "67:89:73".
-                int transWidth = SCREEN_WIDTH - DATE_COL_WIDTH - SRCOLL_WIDTH;
+                int transWidth = SCREEN_WIDTH - DATE_COL_WIDTH - SCROLL_WIDTH;
                 string defaultTransColWidth = string.Format("{0}:{1}:{2}", DATE_COL_WIDTH, (int)(transWidth * 0.55), (int)(transWidth * 0.45));
 
                 try
@@ -317,7 +317,7 @@ namespace QuaraVik
         {
             if (_AcctColWidth.Equals(string.Empty))
             {
-                int screenWidth = SCREEN_WIDTH - SRCOLL_WIDTH;
+                int screenWidth = SCREEN_WIDTH - SCROLL_WIDTH;
                 // The middle column defaults to width 0. With 240 pixels: 230 gives "115:0:115".
                 string defaultAcctColWidth = string.Format("{0}:{1}:{2}", (int)(screenWidth * 0.5), 0, (int)(screenWidth * 0.5));
 
@@ -344,7 +344,7 @@ namespace QuaraVik
         {
             if (_SchdColWidth.Equals(string.Empty))
             {
-                int schdWidth = SCREEN_WIDTH - DATE_COL_WIDTH - SRCOLL_WIDTH;
+                int schdWidth = SCREEN_WIDTH - DATE_COL_WIDTH - SCROLL_WIDTH;
                 // Four columns, the second hidden at width 0. With 240 pixels: "67:0:89:73".
                 string defaultSchdColWidth = string.Format("{0}:{1}:{2}:{3}", DATE_COL_WIDTH, 0, (int)(schdWidth * 0.55), (int)(schdWidth * 0.45));
 
@@ -371,7 +371,7 @@ namespace QuaraVik
         {
             if (_ReportTransColWidth.Equals(string.Empty))
             {
-                int reportWidth = SCREEN_WIDTH - SRCOLL_WIDTH;
+                int reportWidth = SCREEN_WIDTH - SCROLL_WIDTH;
                 // With 240 pixels: 230 gives "50:0:92:87"; truncation makes the parts sum to less
                 // than the width.
                 string defaultRptColWidth = string.Format("{0}:{1}:{2}:{3}", (int)(reportWidth * 0.22), 0, (int)(reportWidth * 0.40), (int)(reportWidth * 0.38));
@@ -399,7 +399,7 @@ namespace QuaraVik
         {
             if (_ReportColWidth.Equals(string.Empty))
             {
-                int screenWidth = SCREEN_WIDTH - SRCOLL_WIDTH;
+                int screenWidth = SCREEN_WIDTH - SCROLL_WIDTH;
                 // With 240 pixels: 230 gives "149:80".
                 string defaultReportColWidth = string.Format("{0}:{1}", (int)(screenWidth * 0.65), (int)(screenWidth * 0.35));
 
