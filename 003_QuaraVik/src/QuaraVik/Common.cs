@@ -202,7 +202,7 @@ namespace QuaraVik
             }
             catch (System.Exception excep)
             {
-                return (excep.Message.ToString());
+                return (excep.Message);
             }
             finally
             {

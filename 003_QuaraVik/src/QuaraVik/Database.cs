@@ -953,7 +953,7 @@ namespace QuaraVik
         /// Repairs the database only when Verify reports it as damaged. Returns true whether or not
         /// a repair was needed, so true only means no exception was thrown.
         /// </summary>
-        public bool Repair(bool deleteCurruptedRows)
+        public bool Repair(bool deleteCorruptedRows)
         {
             SqlCeEngine engine = null;
             string arcDatabaseName = GlobalVariable.DatabaseName;
@@ -990,7 +990,7 @@ namespace QuaraVik
 
                     // The optional second pass runs on the file already fixed by the first pass,
                     // this time dropping rows that still cannot be read.
-                    if (deleteCurruptedRows)
+                    if (deleteCorruptedRows)
                     {
                         engine.Repair(repairConnectionString, RepairOption.DeleteCorruptedRows);
 

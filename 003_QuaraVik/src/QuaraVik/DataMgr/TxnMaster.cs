@@ -722,12 +722,12 @@ namespace QuaraVik.DataMgr {
         /// </summary>
         /// <param name="acctID"></param>
         /// <param name="txnAmount"></param>
-        /// <param name="newStatudID"></param>
+        /// <param name="newStatusID"></param>
         /// <param name="operationType"></param>
         /// <returns></returns>
         private bool UpdateAccountBalance(int acctID,
                                             decimal txnAmount,
-                                            int newStatudID,
+                                            int newStatusID,
                                             OperationType operationType)
         {
             // The delta depends on the status the row is ending up in and on the operation, and
@@ -746,7 +746,7 @@ namespace QuaraVik.DataMgr {
 
             try
             {
-                switch (newStatudID)
+                switch (newStatusID)
                 {
                     case 1:
                         if (operationType == OperationType.Update)
@@ -1340,7 +1340,7 @@ namespace QuaraVik.DataMgr {
 
                 // This reads back the row just inserted under the new TxnID and applies its stored
                 // amount and status to its account as a fresh insert.
-                if (this.GetTxnAccounts(ref dr, (int)txnID))
+                if (this.GetTxnAccounts(ref dr, txnID))
                 {
                     while (dr.Read())
                     {
