@@ -118,11 +118,11 @@ namespace QuaraVik.ExcelTemplates
             StringBuilder sbTemplate = new StringBuilder();
             StringBuilder sbDetails = new StringBuilder();
 
-            string sOuputFileName = "";
+            string templateFileName = "";
 
-            sOuputFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\PayToCustomer.xml";
+            templateFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\PayToCustomer.xml";
 
-            sbTemplate.Append(Common.ReadFile(sOuputFileName));           
+            sbTemplate.Append(Common.ReadFile(templateFileName));           
 
                 while (dr.Read())
                 {
@@ -276,16 +276,16 @@ namespace QuaraVik.ExcelTemplates
             StringBuilder sbTemplate = new StringBuilder();
             StringBuilder sbDetails = new StringBuilder();
 
-            string sOuputFileName = "";
+            string templateFileName = "";
             
             // "JTSB" selects its own template. Every other value, including an empty string, uses
             // the general outstanding-claims template.
             if(_OutstandingClaimsReportType.Equals("JTSB"))
-                sOuputFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\JTSB_Extract.xml";
+                templateFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\JTSB_Extract.xml";
             else
-                sOuputFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\OutstandingClaims_Extract.xml";
+                templateFileName = GlobalVariable.ApplicationPath + "\\ExcelTemplates\\OutstandingClaims_Extract.xml";
 
-            sbTemplate.Append(Common.ReadFile(sOuputFileName));           
+            sbTemplate.Append(Common.ReadFile(templateFileName));           
             
             while (dr.Read())
             {
