@@ -442,7 +442,7 @@ namespace QuaraVik.DataMgr
 
 		private bool IsExists(ref int catID, int parentCatID, string catName)
 		{
-			object err = null;
+			object val = null;
 			SqlCeCommand cmd = new SqlCeCommand();
 			
 			try			
@@ -466,11 +466,11 @@ namespace QuaraVik.DataMgr
 				cmd.Parameters.Add(new SqlCeParameter("@TxnCatID", catID));
 				cmd.Parameters.Add(new SqlCeParameter("@ParentTxnCatID", parentCatID));
 				cmd.Parameters.Add(new SqlCeParameter("@TxnCatName", catName.Trim()));
-				err = cmd.ExecuteScalar();
+				val = cmd.ExecuteScalar();
 
 				// The matching category's ID is returned through catID, or 0 when there is no
 				// duplicate.
-				catID = (err == null) ? 0 : Convert.ToInt32(err);
+				catID = (val == null) ? 0 : Convert.ToInt32(val);
 				return Convert.ToBoolean(catID);
 			}
 			catch(Exception Ex)
