@@ -73,7 +73,7 @@ namespace QuaraVik.DataMgr
                 _SQLString = new StringBuilder();
                 _SQLString.Append("SELECT ts.SchID, ts.TxnCatID, ");
                 // TxnCatID values at or above StartingAcctID are account IDs, meaning a transfer.
-                // Example: with StartingAcctID at 1000, TxnCatID 1003 with account "Savings" shows
+                // Example: with StartingAcctID at 10000, TxnCatID 10003 with account "Savings" shows
                 // "TFR:Savings".
                 _SQLString.Append("case when ts.TxnCatID >= " + GlobalVariable.StartingAcctID + " then ('TFR:' + a.AcctName) ");
                 _SQLString.Append("     else ");
