@@ -366,7 +366,7 @@ namespace QuaraVik
         {
             Payee _payee = null;
             SqlCeDataReader _dataReader = null;
-            string _strUnusedAccts = "";
+            string _strUnusedPayees = "";
             string _strParam = "";
             try
             {
@@ -375,8 +375,8 @@ namespace QuaraVik
                 {
                     // The unused filter excludes payees referenced by a transaction or a scheduled
                     // transfer.
-                    _strUnusedAccts = "PayeeID NOT IN (SELECT DISTINCT TxnPayeeID FROM TxnMaster) AND ";
-                    _strUnusedAccts +=
+                    _strUnusedPayees = "PayeeID NOT IN (SELECT DISTINCT TxnPayeeID FROM TxnMaster) AND ";
+                    _strUnusedPayees +=
                         "PayeeID NOT IN (SELECT DISTINCT SchPayeeID FROM SchedTransfer) ";
                 }
                 if (txtPayeeName.Text.Trim().Length > 0)
@@ -388,8 +388,8 @@ namespace QuaraVik
                 // Joins the two optional filters, adding " AND " only when both are present. With
                 // the checkbox on and "O'Brien" typed, the result is the two NOT IN clauses, then
                 // " AND PayeeName LIKE '%O''Brien%'". With neither, it is empty.
-                _strParam = String.Format("{0}{1}{2}", (_strUnusedAccts.Length > 0 ? _strUnusedAccts : ""),
-                    (_strUnusedAccts.Length > 0 && _strParam.Length > 0 ? " AND " : ""), _strParam.Length > 0 ? _strParam : ""
+                _strParam = String.Format("{0}{1}{2}", (_strUnusedPayees.Length > 0 ? _strUnusedPayees : ""),
+                    (_strUnusedPayees.Length > 0 && _strParam.Length > 0 ? " AND " : ""), _strParam.Length > 0 ? _strParam : ""
                     );
                 if (!_payee.GetAllRows(ref _dataReader, _strParam, "PayeeName"))
                 {
@@ -472,12 +472,12 @@ namespace QuaraVik
                     // This local hides the _PayeeID field, and the field is only updated after the
                     // dialog returns OK.
                     int _PayeeID = (int)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeID].Value;
-                    string _AcctName = (string)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeName].Value;
+                    string _payeeName = (string)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeName].Value;
                     dataGrid.ClearSelection();
                     dataGrid.Rows[_CurrentRow].Selected = true;
                     _frmPayeeDetail = new frmPayeeDetail();
                     _frmPayeeDetail.PayeeID = _PayeeID;
-                    _frmPayeeDetail.PayeeName = _AcctName;
+                    _frmPayeeDetail.PayeeName = _payeeName;
                     if (_frmPayeeDetail.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {
                         _CurrentRow=0;
@@ -499,11 +499,11 @@ namespace QuaraVik
             {
                 _CurrentRow = dataGrid.CurrentRow.Index;
                 int _PayeeID = (int)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeID].Value;
-                string _AcctName = (string)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeName].Value;
+                string _payeeName = (string)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.PayeeName].Value;
                 dataGrid.ClearSelection();
                 dataGrid.Rows[_CurrentRow].Selected = true;
                 // Button2 makes No the default answer.
-                if (MessageBox.Show("Are you sure that you want to delete?", String.Format("Payee [{0}] - Delete", _AcctName),
+                if (MessageBox.Show("Are you sure that you want to delete?", String.Format("Payee [{0}] - Delete", _payeeName),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2)
                     == DialogResult.No)
                 {
@@ -662,10 +662,10 @@ namespace QuaraVik
                 MessageBoxIcon.Question,
                 MessageBoxDefaultButton.Button2) == DialogResult.Yes)
             {
-                Payee _acct = null;
+                Payee _payee = null;
                 try
                 {
-                    _acct = new Payee();
+                    _payee = new Payee();
                     // Every row in the grid is tried; Payee.Delete refuses a payee that is still in
                     // use, and the catch below skips it.
                     foreach (DataGridViewRow _r in dataGrid.Rows)
@@ -674,8 +674,7 @@ namespace QuaraVik
                         // rest from being purged.
                         try
                         {
-                            // Cell 0 is the PayeeID column, as in gridMapping.
-                            _acct.Delete((int)_r.Cells[0].Value);
+                            _payee.Delete((int)_r.Cells[(int)gridMapping.PayeeID].Value);
                         }
                         catch { }
                     }
@@ -688,8 +687,8 @@ namespace QuaraVik
                 }
                 finally
                 {
-                    if (_acct != null)
-                        _acct.Dispose();
+                    if (_payee != null)
+                        _payee.Dispose();
                 }
             }
         }
