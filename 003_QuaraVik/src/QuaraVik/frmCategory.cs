@@ -172,7 +172,7 @@ namespace QuaraVik
                     // Hands the focused category's id back to the caller. With no focus,
                     // SelectedCategoryId keeps its previous value, 0 by default.
                     this.SelectedCategoryId =
-                        Convert.ToInt32(ListCategories.FocusedItem.SubItems[1].Text);
+                        Convert.ToInt32(ListCategories.FocusedItem.SubItems[COL_CAT_ID].Text);
                 }
                 this.DialogResult = DialogResult.OK;
 

@@ -144,10 +144,10 @@ namespace QuaraVik {
 			if (mnuClose.Text=="Close")
 			{
 				if (ListPayees.FocusedItem != null) {
-					// The id is read from sub-item 2 (COL_PAYEE_ID). If no row is focused,
+					// The id is read from sub-item COL_PAYEE_ID. If no row is focused,
 					// SelectedPayee keeps its previous value, which starts at 0, and the dialog
 					// still returns OK.
-					SelectedPayee = Convert.ToInt32(ListPayees.FocusedItem.SubItems[2].Text);
+					SelectedPayee = Convert.ToInt32(ListPayees.FocusedItem.SubItems[COL_PAYEE_ID].Text);
 				}
 				DialogResult = DialogResult.OK;
 			} else {
@@ -160,8 +160,8 @@ namespace QuaraVik {
 			if (ListPayees.FocusedItem != null) {
 				mbAddNew = false;
 				TxtPayee.Text = ListPayees.FocusedItem.Text.Trim();
-				TxtNotes.Text = ListPayees.FocusedItem.SubItems[1].Text;
-				_PayeeID = Convert.ToInt32(ListPayees.FocusedItem.SubItems[2].Text);
+				TxtNotes.Text = ListPayees.FocusedItem.SubItems[COL_PAYEE_NOTES].Text;
+				_PayeeID = Convert.ToInt32(ListPayees.FocusedItem.SubItems[COL_PAYEE_ID].Text);
 				LblTitle.Text = "Edit Payee";
 				EnableEdit(true);
 			}
@@ -172,7 +172,7 @@ namespace QuaraVik {
 				return;
 			}
 
-			int payeeID = Convert.ToInt32(ListPayees.FocusedItem.SubItems[2].Text);
+			int payeeID = Convert.ToInt32(ListPayees.FocusedItem.SubItems[COL_PAYEE_ID].Text);
 
 			string strMsg = "Are you sure you want to delete the payee '"+ ListPayees.FocusedItem.Text + "'?";
 			if (MessageBox.Show(strMsg, GlobalVariable.ApplicationName,
@@ -271,7 +271,7 @@ namespace QuaraVik {
 					// Writes back to the focused row. panelMain is disabled during editing, which
 					// keeps the row that mnuEdit_Click loaded as the focused one.
 					ListPayees.FocusedItem.Text = TxtPayee.Text;
-					ListPayees.FocusedItem.SubItems[1].Text = TxtNotes.Text;
+					ListPayees.FocusedItem.SubItems[COL_PAYEE_NOTES].Text = TxtNotes.Text;
 				}
 
 				_PayeeID = oRecord.PayeeID;
