@@ -474,10 +474,10 @@ namespace QuaraVik
             dataGrid.Columns.Add("TxnAmount", "Balance");
             dataGrid.Columns.Add("StatusDesc", "Status");
 
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByPayee.TxnCatID]).DefaultCellStyle.Format = "#,##0";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByPayee.CrAmount]).DefaultCellStyle.Format = "N";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByPayee.DrAmount]).DefaultCellStyle.Format = "N";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByPayee.BalanceAmount]).DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByPayee.TxnCatID].DefaultCellStyle.Format = "#,##0";
+            dataGrid.Columns[(int)gridMapping_ByPayee.CrAmount].DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByPayee.DrAmount].DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByPayee.BalanceAmount].DefaultCellStyle.Format = "N";
 
             // Not sortable in detailed mode, for the same reason as in the account layout.
             if (!summary)
@@ -560,10 +560,10 @@ namespace QuaraVik
             dataGrid.Columns.Add("TxnAmount", "Balance");
             dataGrid.Columns.Add("StatusDesc", "Status");
 
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByCategory.TxnCatID]).DefaultCellStyle.Format = "#,##0";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByCategory.CrAmount]).DefaultCellStyle.Format = "N";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByCategory.DrAmount]).DefaultCellStyle.Format = "N";
-            ((DataGridViewColumn)dataGrid.Columns[(int)gridMapping_ByCategory.BalanceAmount]).DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByCategory.TxnCatID].DefaultCellStyle.Format = "#,##0";
+            dataGrid.Columns[(int)gridMapping_ByCategory.CrAmount].DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByCategory.DrAmount].DefaultCellStyle.Format = "N";
+            dataGrid.Columns[(int)gridMapping_ByCategory.BalanceAmount].DefaultCellStyle.Format = "N";
 
             // Not sortable in detailed mode, for the same reason as in the account layout.
             if (!summary)
@@ -862,11 +862,9 @@ namespace QuaraVik
                     crAmt = (decimal)clsDR["CrAmount"];
                     txnAmt = (decimal)clsDR["TxnAmount"];
 
-                    // Index 7 is TxnPayeeName in this layout, so the ByAccount constant bolds the
-                    // payee column.
                     if (!summary)
 
-                        dataGrid.Columns[(int)gridMapping_ByAccount.AcctName].DefaultCellStyle.Font = boldFont;
+                        dataGrid.Columns[(int)gridMapping_ByPayee.TxnPayeeName].DefaultCellStyle.Font = boldFont;
 
                     if ((iPrevRecord != -1) && (!currentRecord.Equals(iPrevRecord)) && (!summary))
                     {
@@ -1043,11 +1041,9 @@ namespace QuaraVik
                     crAmt = (decimal)clsDR["CrAmount"];
                     txnAmt = (decimal)clsDR["TxnAmount"];
 
-                    // Index 7 is TxnCatName in this layout, so the ByAccount constant bolds the
-                    // category column.
                     if (!summary)
 
-                        dataGrid.Columns[(int)gridMapping_ByAccount.AcctName].DefaultCellStyle.Font = boldFont;
+                        dataGrid.Columns[(int)gridMapping_ByCategory.TxnCatName].DefaultCellStyle.Font = boldFont;
 
                     //Add the group total
                     if ((iPrevRecord != -1) && (!currentRecord.Equals(iPrevRecord)) && (!summary))
@@ -1466,9 +1462,9 @@ namespace QuaraVik
                 {
                     _CurrentRow = hitTest.RowIndex;
 
-                    // Cell 0 is IsValidTxn, and false converts to 0. A grid whose only row is the
-                    // grand total, as after an empty result, is left alone.
-                    if ((Convert.ToInt32(dataGrid.Rows[_CurrentRow].Cells[0].Value).Equals(0)) && dataGrid.Rows.Count == 1)
+                    // IsValidTxn false converts to 0. A grid whose only row is the grand total, as
+                    // after an empty result, is left alone.
+                    if ((Convert.ToInt32(dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping_Hidden.IsValidTxn].Value).Equals(0)) && dataGrid.Rows.Count == 1)
                         return;
 
                     dataGrid.ClearSelection();
