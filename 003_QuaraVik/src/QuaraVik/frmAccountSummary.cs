@@ -545,7 +545,7 @@ namespace QuaraVik
 
             // The row template applies to rows added afterwards, so every row LoadRecords adds
             // gets a fixed height of 20.
-            DataGridViewRow row = (DataGridViewRow)this.dataGrid.RowTemplate;
+            DataGridViewRow row = this.dataGrid.RowTemplate;
             row.Height = 20;
             row.MinimumHeight = 20;
             row.Resizable = DataGridViewTriState.False;
