@@ -470,14 +470,14 @@ namespace QuaraVik
                 Boolean localFileExists = false;
                 if (_DeviceInfo.IsDatabaseExists)
                 {
-                    String store = CEGetRegistryValue(CERegistry.CurrentUser, GlobalVariable.RegistrySubKey, "FileLock", "");
-                    if (store.StartsWith("device", StringComparison.CurrentCultureIgnoreCase))
+                    String fileLock = CEGetRegistryValue(CERegistry.CurrentUser, GlobalVariable.RegistrySubKey, "FileLock", "");
+                    if (fileLock.StartsWith("device", StringComparison.CurrentCultureIgnoreCase))
                     {
                         message = String.Format("{0} is being used by your device [ {1} ]! Please close that application before you make any changes here! Making changes in both at the same time could overwrite the other inadvertently!\n"
                         , GlobalVariable.ApplicationShortName, _DeviceInfo.Name);
                         throw new Exception(message);
                     }
-                    else if (store.StartsWith("desktop", StringComparison.CurrentCultureIgnoreCase))
+                    else if (fileLock.StartsWith("desktop", StringComparison.CurrentCultureIgnoreCase))
                     {
                         localFileExists = File.Exists(_DeviceInfo.DatabaseFullnameInDesktop);
                         message = String.Format("{0} was previously downloaded from the device and never saved back to device!\n"
@@ -559,11 +559,11 @@ namespace QuaraVik
 				if (!_IsIntegrated)
 					deviceFileExists = true;
 
-                String store;
+                String fileLock;
                 if (deviceFileExists)
                 {
-                    store = CEGetRegistryValue(CERegistry.CurrentUser, GlobalVariable.RegistrySubKey, "FileLock", "");
-                    if (store.StartsWith("device", StringComparison.CurrentCultureIgnoreCase))
+                    fileLock = CEGetRegistryValue(CERegistry.CurrentUser, GlobalVariable.RegistrySubKey, "FileLock", "");
+                    if (fileLock.StartsWith("device", StringComparison.CurrentCultureIgnoreCase))
                     {
                         message = String.Format("{0} is being used by your device [ {1} ]! Please close that application before you make any changes here! Making changes in both at the same time could overwrite the other inadvertently!\n"
                         , GlobalVariable.ApplicationShortName, _DeviceInfo.Name);
@@ -907,8 +907,7 @@ namespace QuaraVik
             String dialogAction = dialogType.ToString().Replace("_", " ");
             try
             {
-                String newFileName = filename;
-                return this.ReloadApplication(newFileName);
+                return this.ReloadApplication(filename);
             }
             catch (System.Exception er)
             {
@@ -1416,8 +1415,8 @@ namespace QuaraVik
                     frmPayeeList.Print();
                     break;
                 case "frmtxncategorylist":
-                    frmTxnCategoryList frmCatergoryList = (frmTxnCategoryList)frmChild;
-                    frmCatergoryList.Print();
+                    frmTxnCategoryList frmCategoryList = (frmTxnCategoryList)frmChild;
+                    frmCategoryList.Print();
                     break;
                 case "frmreports":
                     frmReports frmreports = (frmReports)frmChild;
@@ -1735,20 +1734,20 @@ namespace QuaraVik
                     break;
 
                 case "frmtxncategorylist":
-                    frmTxnCategoryList frmCatergoryList = (frmTxnCategoryList)frmChild;
+                    frmTxnCategoryList frmCategoryList = (frmTxnCategoryList)frmChild;
                     switch (operation)
                     {
                         case "New":
-                            frmCatergoryList.Open2Add();
+                            frmCategoryList.Open2Add();
                             break;
                         case "Edit":
-                            frmCatergoryList.Open2Edit();
+                            frmCategoryList.Open2Edit();
                             break;
                         case "Delete":
-                            frmCatergoryList.Delete();
+                            frmCategoryList.Delete();
                             break;
                         case "Refresh":
-                            frmCatergoryList.LoadRecords();
+                            frmCategoryList.LoadRecords();
                             break;
                     }
                     break;
