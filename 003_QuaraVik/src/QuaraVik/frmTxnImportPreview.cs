@@ -57,7 +57,7 @@ namespace QuaraVik
 		}
 		private int _AcctID;
 		private string _AcctName; 
-		private ArrayList _ArrayTxnSplit;
+		private ArrayList _ArrayTxnImported;
 		private int _CurrentRow;
 		private bool IsLoading; 
 		private int _TxnID;
@@ -122,15 +122,15 @@ namespace QuaraVik
 			}
 		}
 		
-		internal ArrayList ArrayTxnSplit
+		internal ArrayList ArrayTxnImported
 		{
 			get
 			{
-				return _ArrayTxnSplit;
+				return _ArrayTxnImported;
 			}
 			set
 			{
-				_ArrayTxnSplit = value;
+				_ArrayTxnImported = value;
 			}
 		}
 		#endregion Propertiess
@@ -398,9 +398,9 @@ namespace QuaraVik
 		private void frmTxnSplitDetail_Load(object sender, System.EventArgs e)
 		{
 			// With no list supplied, an empty one is used, so the loops below still run.
-			if(_ArrayTxnSplit == null)
+			if(_ArrayTxnImported == null)
 			{
-				_ArrayTxnSplit = new ArrayList();
+				_ArrayTxnImported = new ArrayList();
 			}
 			
 			InitializeControls();
@@ -469,9 +469,9 @@ namespace QuaraVik
 				TxnMasterRecord TxnMasterRecord;
 				PayeeRecord PayeeRecord;
 
-				for(int x=0; x < _ArrayTxnSplit.Count; x++)
+				for(int x=0; x < _ArrayTxnImported.Count; x++)
 				{
-					txnRecord = (ImportedTxnMaster)_ArrayTxnSplit[x];
+					txnRecord = (ImportedTxnMaster)_ArrayTxnImported[x];
 					
 					TxnMasterRecord = new TxnMasterRecord();
 					PayeeRecord = new PayeeRecord();
@@ -507,7 +507,7 @@ namespace QuaraVik
 							throw new Exception("Error in importing.");
 						}
 						// Saved rows leave the list, so a repeated Import does not save them again.
-						_ArrayTxnSplit.RemoveAt(x);
+						_ArrayTxnImported.RemoveAt(x);
 						x--;
 					}
 				}						
@@ -607,9 +607,9 @@ namespace QuaraVik
 				dataGrid.Rows.Clear();
 				PS = new Payee();
 				
-				for(int rowCount = 0; rowCount < _ArrayTxnSplit.Count; rowCount++)
+				for(int rowCount = 0; rowCount < _ArrayTxnImported.Count; rowCount++)
 				{
-					ImportedTxnMaster txnRecord = (ImportedTxnMaster)_ArrayTxnSplit[rowCount];
+					ImportedTxnMaster txnRecord = (ImportedTxnMaster)_ArrayTxnImported[rowCount];
 				
 					DataGridViewRow dr = new DataGridViewRow();
 					dr = dataGrid.Rows[dataGrid.Rows.Add()];
@@ -688,9 +688,9 @@ namespace QuaraVik
 				// validation it is removed here and cmdAdd_Click appends the edited copy, so it
 				// moves to the end of the list while its grid row keeps its place.
 				int index = -1;
-				for(int i = 0; i < _ArrayTxnSplit.Count; i++)
+				for(int i = 0; i < _ArrayTxnImported.Count; i++)
 				{
-					ImportedTxnMaster txn = (ImportedTxnMaster)_ArrayTxnSplit[i];
+					ImportedTxnMaster txn = (ImportedTxnMaster)_ArrayTxnImported[i];
 					
 					if(_TxnID.Equals(txn.TxnID))
 					{
@@ -722,7 +722,7 @@ namespace QuaraVik
 					{
 						if(index >= 0)
 						{
-							_ArrayTxnSplit.RemoveAt(index);
+							_ArrayTxnImported.RemoveAt(index);
 						}
 					}
 					break;
@@ -774,11 +774,11 @@ namespace QuaraVik
 		{	
 			// The entry being edited is found before ValidateInputs removes it, so its status is kept.
 			ImportedTxnMaster original = new ImportedTxnMaster();
-			for(int i = 0; i < _ArrayTxnSplit.Count; i++)
+			for(int i = 0; i < _ArrayTxnImported.Count; i++)
 			{
-				if(_TxnID.Equals(((ImportedTxnMaster)_ArrayTxnSplit[i]).TxnID))
+				if(_TxnID.Equals(((ImportedTxnMaster)_ArrayTxnImported[i]).TxnID))
 				{
-					original = (ImportedTxnMaster)_ArrayTxnSplit[i];
+					original = (ImportedTxnMaster)_ArrayTxnImported[i];
 				}
 			}
 			
@@ -811,7 +811,7 @@ namespace QuaraVik
 			// back. It also removes the new-payee highlight, whatever payee was chosen.
 			dr.DefaultCellStyle.BackColor = (_CurrentRow % 2 == 0? Color.Bisque : Color.Beige);
 
-			_ArrayTxnSplit.Add((ImportedTxnMaster)txnRecord);
+			_ArrayTxnImported.Add(txnRecord);
 	
 			CalculateTotal();
 
@@ -825,9 +825,9 @@ namespace QuaraVik
 		{
 			decimal total = new decimal();
 
-			for(int x = 0; x < _ArrayTxnSplit.Count; x++)
+			for(int x = 0; x < _ArrayTxnImported.Count; x++)
 			{
-				ImportedTxnMaster txnRecord = (ImportedTxnMaster)_ArrayTxnSplit[x];
+				ImportedTxnMaster txnRecord = (ImportedTxnMaster)_ArrayTxnImported[x];
 				
 				total += txnRecord.TxnAmount;
 			}
@@ -847,11 +847,11 @@ namespace QuaraVik
 				string Notes = (string)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.Notes].Value;
 				decimal TxnAmount = (decimal)dataGrid.Rows[dataGrid.CurrentRow.Index].Cells[(int)gridMapping.TxnAmount].Value;
 
-				for(int x = 0; x < _ArrayTxnSplit.Count; x++)
+				for(int x = 0; x < _ArrayTxnImported.Count; x++)
 				{
-					if(TxnID.Equals(((ImportedTxnMaster)_ArrayTxnSplit[x]).TxnID))
+					if(TxnID.Equals(((ImportedTxnMaster)_ArrayTxnImported[x]).TxnID))
 					{						
-						_ArrayTxnSplit.RemoveAt(x);
+						_ArrayTxnImported.RemoveAt(x);
 						_CurrentRow--;
 						break;
 					}

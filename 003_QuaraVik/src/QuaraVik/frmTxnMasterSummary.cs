@@ -381,8 +381,7 @@ namespace QuaraVik
 
                 if (chkUnclearedOnly.Checked)
                 {
-                    // Uses a literal status of 0 rather than GlobalVariable.StatusType.
-                    criteria += string.Format("AND StatusID = 0 ");
+                    criteria += string.Format("AND StatusID = {0} ", (int)GlobalVariable.StatusType.Uncleared);
                 }
 
                 if (!myTxn.GetAllRows(ref dataReader, criteria, "TxnDate", false))
@@ -576,15 +575,15 @@ namespace QuaraVik
 
         public void Open2Add()
         {
-            frmTxnMasterDetail SearchDetail = new frmTxnMasterDetail();
-            SearchDetail.TxnID = 0;
-            SearchDetail.AcctID = _AcctID;
-            SearchDetail.AcctName = "";
-            SearchDetail.ShowDialog(this);
+            frmTxnMasterDetail txnDetail = new frmTxnMasterDetail();
+            txnDetail.TxnID = 0;
+            txnDetail.AcctID = _AcctID;
+            txnDetail.AcctName = "";
+            txnDetail.ShowDialog(this);
 
-            if (SearchDetail.SavedID > 0)
+            if (txnDetail.SavedID > 0)
             {
-                _TxnID = SearchDetail.SavedID;
+                _TxnID = txnDetail.SavedID;
                 Common.RefreshAllScreens(this.MdiParent);
             } 
         }
@@ -594,7 +593,7 @@ namespace QuaraVik
             if(dataGrid.Rows.Count > 1)
             {
                 _CurrentRow = dataGrid.CurrentRow.Index;
-                frmTxnMasterDetail SearchDetail = null;
+                frmTxnMasterDetail txnDetail = null;
 
                 // The finally block disposes the dialog even when a cell cast throws.
                 try
@@ -625,22 +624,22 @@ namespace QuaraVik
                         acctID = (int)dataGrid.Rows[_CurrentRow].Cells[(int)gridMapping.TxnCatID].Value;
                     }
 
-                    SearchDetail = new frmTxnMasterDetail();
-                    SearchDetail.TxnID = txnID;
-                    SearchDetail.AcctID = acctID;
-                    SearchDetail.AcctName = _AcctName;
-                    SearchDetail.ShowDialog(this);
+                    txnDetail = new frmTxnMasterDetail();
+                    txnDetail.TxnID = txnID;
+                    txnDetail.AcctID = acctID;
+                    txnDetail.AcctName = _AcctName;
+                    txnDetail.ShowDialog(this);
 
-                    if (SearchDetail.SavedID > 0)
+                    if (txnDetail.SavedID > 0)
                     {
-                        _TxnID = SearchDetail.SavedID;
+                        _TxnID = txnDetail.SavedID;
                         Common.RefreshAllScreens(this.MdiParent);
                     } 
                 }
                 finally
                 {
-                    if (SearchDetail != null)
-                        SearchDetail.Dispose();
+                    if (txnDetail != null)
+                        txnDetail.Dispose();
                 }
             }
         }
@@ -888,7 +887,7 @@ namespace QuaraVik
             {
                 frmPreview.AcctID = _AcctID;
                 frmPreview.AcctName = _AcctName;
-                frmPreview.ArrayTxnSplit = _ArrayTxnImported;
+                frmPreview.ArrayTxnImported = _ArrayTxnImported;
                 frmPreview.FileDateTime = fileDateTime;
 
                 if (frmPreview.ShowDialog(this) == DialogResult.OK)
@@ -1225,7 +1224,7 @@ namespace QuaraVik
                 int totalRows = 0;
                 int rowID = 0;
                 int totalProgress = 0;
-                string headerRows = "";
+                string errorRows = "";
                 string fileDateTime = File.GetLastWriteTime(filename).ToString();
                 // The wait cursor is set only after the file has been read.
                 Common.ReadCSVFile(filename, ref dataSet);
@@ -1243,7 +1242,7 @@ namespace QuaraVik
                     }
                     else
                     {
-                        headerRows += string.Format("Row#{0} - data error.\r\n", rowID);
+                        errorRows += string.Format("Row#{0} - data error.\r\n", rowID);
                     }
                     totalProgress = rowID * 100 / totalRows;
                     Common.UpdateProgress(frmMdiMain, "Importing CSV...", totalProgress);                    
@@ -1596,7 +1595,7 @@ namespace QuaraVik
                 // in the cell.
                 if(e.RowIndex > 0)
                 {
-                    if (e.ColumnIndex == 0) // Checkbox only
+                    if (e.ColumnIndex == (int)gridMapping.chkClear) // Checkbox only
                     {
                         ClearUnclearStatus(); 
                     }   
