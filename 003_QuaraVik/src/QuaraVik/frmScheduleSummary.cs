@@ -627,7 +627,7 @@ namespace QuaraVik
 			}
 			// Non-automatic schedules use the frequency itself as the icon index, so frequency 3
 			// shows icon 3.
-			return (int)freq;
+			return freq;
 		}
 
 		private bool LoadAllSchedules()

@@ -337,24 +337,24 @@ namespace QuaraVik
 
             #region Label
             //Rectangle for the amount labels
-            Rectangle taxRect = new Rectangle(0, LabelSplitTotal.Top, nScrWidth, nRowHeight);
+            Rectangle amountRect = new Rectangle(0, LabelSplitTotal.Top, nScrWidth, nRowHeight);
 
             LblSplitTotal = new System.Windows.Forms.Label();
-            SetControl(this.LblSplitTotal, taxRect, "0.00", true);
+            SetControl(this.LblSplitTotal, amountRect, "0.00", true);
             this.LblSplitTotal.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(192)));
             this.LblSplitTotal.SendToBack();
 
-            taxRect.Offset(0, nRowHeight);
+            amountRect.Offset(0, nRowHeight);
 
             LblTransTotal = new System.Windows.Forms.Label();
-            SetControl(this.LblTransTotal, taxRect, "0.00", true);
+            SetControl(this.LblTransTotal, amountRect, "0.00", true);
             this.LblTransTotal.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(192)));
             this.LblSplitTotal.SendToBack();
 
-            taxRect.Offset(0, nRowHeight);
+            amountRect.Offset(0, nRowHeight);
 
             lblRemaining = new System.Windows.Forms.Label();
-            SetControl(this.lblRemaining, taxRect, "0.00", true);
+            SetControl(this.lblRemaining, amountRect, "0.00", true);
             this.lblRemaining.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(192)));
             this.LblSplitTotal.SendToBack();
             #endregion

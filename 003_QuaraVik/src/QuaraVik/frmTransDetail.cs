@@ -265,7 +265,7 @@ namespace QuaraVik
             // Labels -------- Common for all 
             int h = 24;
             int w = 75;
-            int move = (int) h + 5;
+            int move = h + 5;
             Rectangle r = new Rectangle(3, 4, w, h);
 
             lblAcctName = new Label();

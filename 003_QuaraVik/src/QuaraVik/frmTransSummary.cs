@@ -398,12 +398,12 @@ namespace QuaraVik
 		{
 			Cursor.Current = Cursors.WaitCursor;
 
-			frmScheduleSummary TransSummary = new frmScheduleSummary(this, _AcctID);
-			Program.ShowForm(this, TransSummary);
+			frmScheduleSummary ScheduleSummary = new frmScheduleSummary(this, _AcctID);
+			Program.ShowForm(this, ScheduleSummary);
 
-			bool isDirty = TransSummary.IsDirty;
-			TransSummary.Close();
-			TransSummary.Dispose();
+			bool isDirty = ScheduleSummary.IsDirty;
+			ScheduleSummary.Close();
+			ScheduleSummary.Dispose();
 
 			// Schedules are re-run and the list reloaded when the schedule form changed data or a
 			// global check is pending.
@@ -1087,9 +1087,9 @@ namespace QuaraVik
 			{
 				// The argument is "transId|statusId", packed this way because WaitCallback takes a
 				// single object.
-				string[] intArr = transAndStatusId.ToString().Split('|');
-				int transID = Convert.ToInt32(intArr[0]);
-				int statusID = Convert.ToInt32(intArr[1]);
+				string[] parts = transAndStatusId.ToString().Split('|');
+				int transID = Convert.ToInt32(parts[0]);
+				int statusID = Convert.ToInt32(parts[1]);
 
 				clsTxnMaster = new QuaraVik.DataMgr.TxnMaster();
 				if(!clsTxnMaster.UpdateStatus(transID, statusID))
@@ -1130,7 +1130,7 @@ namespace QuaraVik
 				// unchecking a 25.00 row gives 75.00.
 				if(!Program.ShowCurrentBalance)
 				{
-					decimal txnAmount = Convert.ToDecimal(listView1.FocusedItem.SubItems[2].Text);
+					decimal txnAmount = Convert.ToDecimal(listView1.FocusedItem.SubItems[COL_AMOUNT].Text);
 					decimal currentBal = Convert.ToDecimal(lblTotal.Text);
 					if(imageIndex == IMG_CHECKED)
 						currentBal -= txnAmount;
