@@ -974,16 +974,7 @@ namespace QuaraVik
 							tran = new SchedTransfer();
 						tran.Delete(schdID);
 
-						ListViewItem lvi = listView1.FocusedItem;
-						decimal amount = Convert.ToDecimal( lvi.SubItems[COL_AMOUNT].Text );
-						// The total is adjusted in place instead of reloading. Both the amount
-						// cell and the label hold "F" formatted text, so 150.00 minus 40.00 shows
-						// 110.00.
-						decimal total = Convert.ToDecimal( lblTotal.Text ) - amount;
-						lblTotal.Text = total.ToString("F");
-						lblTotal.ForeColor = (total < 0M)?Program.COLOR_DEBIT:Program.COLOR_CREDIT;
-
-						listView1.Items.Remove(listView1.FocusedItem);
+						RemoveFocusedItem();
 
 						// With no rows left, the row menus are disabled. Otherwise, whatever item
 						// the list still reports as focused is selected again.
@@ -1030,7 +1021,9 @@ namespace QuaraVik
 		}
 
 		/// <summary>
-		/// Removes the focused row and takes its amount off the total label.
+		/// Removes the focused row and takes its amount off the total label in place instead of
+		/// reloading. Both the amount cell and the label hold "F" formatted text, so 150.00 minus
+		/// 40.00 shows 110.00.
 		/// </summary>
 		private void RemoveFocusedItem()
 		{
