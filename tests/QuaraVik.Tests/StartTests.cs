@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using WeltaDor.WM.Forms;
 using WeltaDor.WM.Utility;
 using Xunit;
 
@@ -64,6 +65,25 @@ namespace QuaraVik.Tests
                 login.Controls.Find("txtPassword", true)[0].Text = "secret";
                 ok.PerformClick();
                 Assert.Equal(DialogResult.OK, login.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void SplashTakesItsStatusAsSoonAsItStarts()
+        {
+            using (Form main = new Form())
+            {
+                main.Show();
+                Splash.Start(main, GlobalVariable.ApplicationName, "1.0");
+                Splash.SetStatus("Initializing...", 18);
+                Assert.Equal("Initializing...", Splash.SplashInstance.ProgressMessage);
+                Splash.Stop(false);
+                for (int wait = 0; wait < 50 && !Splash.SplashInstance.IsDisposed; wait++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    Application.DoEvents();
+                }
+                Assert.True(Splash.SplashInstance.IsDisposed);
             }
         }
 

@@ -245,12 +245,14 @@ namespace WeltaDor.WM.Forms
 			Splash._ApplicationName = applicationName;
 			Splash._Version = version;
 			// ShowSplash sets the instance on the new thread, so SplashInstance stays null until
-			// that thread has built the form.
+			// that thread has built the form: Start waits for it, so SetStatus and Stop find it.
 			Splash.splashThread = new Thread(new ThreadStart(Splash.ShowSplash));
 			Splash.splashThread.Priority = System.Threading.ThreadPriority.Highest;
 			// Runs at highest priority so the splash keeps painting while the starting thread is
 			// busy.
 			Splash.splashThread.Start();
+			while (Splash._staticSplashForm == null && Splash.splashThread.IsAlive)
+				Thread.Sleep(TIMER_INTERVAL);
 		}
 
 
@@ -327,8 +329,8 @@ namespace WeltaDor.WM.Forms
 		// buffer and format where necessary.
 		public static void SetStatus (string progressMessage, int progressValue)
 		{
-			// Needs the splash form to exist: before ShowSplash assigns it, SplashInstance is
-			// null. An empty message repeats the last non-empty one.
+			// Needs the splash form, which Start has waited for. An empty message repeats the
+			// last non-empty one.
 			if (progressMessage.Length == 0)
 			{
 				Splash.SplashInstance._ProgressMessage = Splash._staticSplashForm._PreviousProgressMessage;

@@ -133,8 +133,8 @@ namespace QuaraVik
         {
             try
             {
-                // The splash builds its form on its own thread; the wait lets it exist before the
-                // first SetStatus.
+                // Start returns once the splash has built its form on its own thread; the wait
+                // lets it show before the start-up work.
                 if (GlobalVariable.ShowSplash)
                 {
                     WeltaDor.WM.Forms.Splash.Start(this, GlobalVariable.ApplicationName, Assembly.GetExecutingAssembly().GetName().Version.ToString());
