@@ -4,6 +4,7 @@ using System.Data.SqlServerCe;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using OpenNETCF.Desktop.Communication;
 using Xunit;
 
 namespace QuaraVik.Tests
@@ -116,6 +117,37 @@ namespace QuaraVik.Tests
             finally
             {
                 Stop(main);
+            }
+        }
+
+        [Fact]
+        public void DeviceConnectedOffTheWindowThreadIsHandledOnIt()
+        {
+            string name = "Phone" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            NewDevice(name, "");
+            GlobalVariable.IsIntegrated = true;
+            frmMainMDI main = null;
+            try
+            {
+                Start(ref main);
+                RAPI rapi = (RAPI)Books.Field(main, "m_rapi");
+                rapi.Disconnect();
+                // ActiveSync raises the connection on a thread of its own.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                List<string> messages = Books.Answering(() =>
+                {
+                    System.Threading.Thread connect = new System.Threading.Thread(rapi.Connect);
+                    connect.Start();
+                    Until(() => !connect.IsAlive);
+                }, "Yes");
+                Assert.Contains("Device database has been successfully connected.", messages);
+                Assert.True(Item(main, "mnuSaveToDevice").Enabled);
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+                Stop(main);
+                File.Delete(GlobalVariable.ApplicationPath + name + ".dat");
             }
         }
 

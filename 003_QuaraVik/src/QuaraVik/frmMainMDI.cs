@@ -199,11 +199,18 @@ namespace QuaraVik
         }
 
         /// <summary>
-        /// Runs when the device connection comes up. Invoke runs the delegate on the form's UI
-        /// thread and waits for it, so _DeviceInfo is filled before Message is checked below.
+        /// Runs when the device connection comes up, which may be raised off the UI thread: the
+        /// whole handler then runs on the UI thread through Invoke, as its messages, the download
+        /// and the controls need it.
         /// </summary>
         private void rapi_RAPIConnected()
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new RAPIConnectedHandler(rapi_RAPIConnected));
+                return;
+            }
+
             System.Windows.Forms.MethodInvoker method=null;
             try
             {
