@@ -44,6 +44,12 @@ namespace QuaraVik.Tests
                 Assert.Equal(new decimal[] { 140, 600 }, Books.Balance(checking));
                 Assert.Equal(new decimal[] { 280, 0 }, Books.Balance(savings));
 
+                // An edit whose split repeats a category is refused whole: the split stays.
+                Assert.True(txn.GetRow(ref record, checking, split));
+                Assert.Throws<Exception>(() => txn.Update(ref record, Books.Split(24, 45m, 24, 45m)));
+                Assert.Equal(new decimal[] { 140, 600 }, Books.Balance(checking));
+                Assert.Equal(new decimal[] { 280, 0 }, Books.Balance(savings));
+
                 txn.Delete(transfer);
                 txn.Delete(split);
             }

@@ -84,6 +84,9 @@ namespace QuaraVik.Tests
                 Assert.True(mgr.Skip(checking, schID));
                 Assert.True(mgr.GetRow(ref record, checking, schID));
                 Assert.Equal(DateTime.Today.AddMonths(1), Convert.ToDateTime(record.SchNextDate));
+                // An edit whose split repeats a category is refused whole: the schedule stays.
+                Assert.Throws<Exception>(() => mgr.Update(ref record, Books.Split(1, 20, 1, 20)));
+                Assert.Equal(1, Count(mgr, "SchedTransfer"));
                 Assert.True(mgr.Delete(schID));
                 Assert.Equal(0, Count(mgr, "SchedTransfer") + Count(mgr, "SchedSplit"));
                 Assert.Equal(-100m, Books.Balance(checking)[0]);

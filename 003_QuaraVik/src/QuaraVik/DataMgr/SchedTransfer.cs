@@ -446,13 +446,17 @@ namespace QuaraVik.DataMgr {
         {
             SqlCeCommand cmd = new SqlCeCommand();
             decimal sign = (record.SchTypeID == 1) ? -1 : 1;
+            // Under Update the caller's transaction is open: Insert joins it and leaves its end
+            // to Update.
+            bool ownTxn = (this._DBTxn == null);
 
             try
             {
                 if (record.SchID.Equals(0))
                     record.SchID = this.GetNextSchID();
 
-                this._DBTxn = this.Connection.BeginTransaction();
+                if (ownTxn)
+                    this._DBTxn = this.Connection.BeginTransaction();
 
                 cmd.Connection = this.Connection;
                 cmd.CommandType = CommandType.Text;
@@ -487,8 +491,39 @@ namespace QuaraVik.DataMgr {
                     }
                 }
 
-                this._DBTxn.Commit();
+                if (ownTxn)
+                    this._DBTxn.Commit();
                 return record.SchID;
+            }
+            catch (Exception Ex)
+            {
+                if (ownTxn && this._DBTxn != null)
+                    this._DBTxn.Rollback();
+
+                throw new Exception(Ex.Message);
+            }
+            finally
+            {
+                ((IDisposable)cmd).Dispose();
+                if (ownTxn && this._DBTxn != null)
+                    this._DBTxn.Dispose();
+                if (ownTxn)
+                    this._DBTxn = null;
+            }
+        }
+
+        /// <summary>
+        /// The record keeps its SchID, so Insert reuses it. Delete and Insert join one transaction,
+        /// as in TxnMaster.Update, so a failed Insert also undoes the Delete.
+        /// </summary>
+        internal bool Update(ref SchedTransferRecord record, ArrayList arrayTxnSplit)
+        {
+            try
+            {
+                this._DBTxn = this.Connection.BeginTransaction();
+                this.Delete(record.SchID);
+                this.Insert(ref record, arrayTxnSplit);
+                this._DBTxn.Commit();
             }
             catch (Exception Ex)
             {
@@ -499,20 +534,10 @@ namespace QuaraVik.DataMgr {
             }
             finally
             {
-                ((IDisposable)cmd).Dispose();
                 if (this._DBTxn != null)
                     this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
-        }
-
-        /// <summary>
-        /// The record keeps its SchID, so Insert reuses it. Delete and Insert each commit their own
-        /// transaction, as in TxnMaster.Update.
-        /// </summary>
-        internal bool Update(ref SchedTransferRecord record, ArrayList arrayTxnSplit)
-        {
-            this.Delete(record.SchID);
-            this.Insert(ref record, arrayTxnSplit);
             return true;
         }
 
@@ -523,10 +548,14 @@ namespace QuaraVik.DataMgr {
         internal bool Delete(int schID)
         {
             SqlCeCommand cmd = new SqlCeCommand();
+            // Under Update the caller's transaction is open: Delete joins it and leaves its end
+            // to Update.
+            bool ownTxn = (this._DBTxn == null);
 
             try
             {
-                this._DBTxn = this.Connection.BeginTransaction();
+                if (ownTxn)
+                    this._DBTxn = this.Connection.BeginTransaction();
 
                 cmd.Connection = this.Connection;
                 cmd.CommandType = CommandType.Text;
@@ -539,11 +568,12 @@ namespace QuaraVik.DataMgr {
                 cmd.CommandText = "DELETE SchedTransfer WHERE SchID = ?";
                 cmd.ExecuteNonQuery();
 
-                this._DBTxn.Commit();
+                if (ownTxn)
+                    this._DBTxn.Commit();
             }
             catch (Exception Ex)
             {
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Rollback();
 
                 throw new Exception(Ex.Message);
@@ -551,8 +581,10 @@ namespace QuaraVik.DataMgr {
             finally
             {
                 ((IDisposable)cmd).Dispose();
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Dispose();
+                if (ownTxn)
+                    this._DBTxn = null;
             }
             return true;
         }

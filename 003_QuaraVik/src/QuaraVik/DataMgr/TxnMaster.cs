@@ -864,6 +864,9 @@ namespace QuaraVik.DataMgr {
             bool splitHasXFR = false;
 			int xfrCount = 0;
 			decimal txnAmount = 0;
+            // Under Update the caller's transaction is open: Insert joins it and leaves its end
+            // to Update.
+            bool ownTxn = (this._DBTxn == null);
 
 			try
 			{
@@ -875,7 +878,8 @@ namespace QuaraVik.DataMgr {
                     record.TxnID = this.GetNextTxnID();
                 }
 
-                this._DBTxn = this.Connection.BeginTransaction();
+                if (ownTxn)
+                    this._DBTxn = this.Connection.BeginTransaction();
 
 				this._SQLString = new StringBuilder ();
 				cmd.Connection = this.Connection;	
@@ -1062,14 +1066,14 @@ namespace QuaraVik.DataMgr {
                     }
                 }
 
-                if (this._DBTxn != null)
+                if (ownTxn)
                     this._DBTxn.Commit();
 
                 return record.TxnID;
 			}
 			catch(Exception Ex)
 			{
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Rollback();
 
                 throw new Exception(Ex.Message);
@@ -1077,28 +1081,41 @@ namespace QuaraVik.DataMgr {
 			finally
 			{
                 ((IDisposable)cmd).Dispose();
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Dispose();
-                this._DBTxn = null;
+                if (ownTxn)
+                    this._DBTxn = null;
 			}
 		}
 
         /// <summary>
         /// The record keeps its TxnID, so Insert reuses it rather than allocating a new one. Delete
-        /// and Insert each begin and commit their own transaction.
+        /// and Insert join one transaction, so a failed Insert also undoes the Delete.
         /// </summary>
         internal bool Update(ref TxnMasterRecord record, ArrayList arrayTxnSplit)
         {
             try
             {
+                this._DBTxn = this.Connection.BeginTransaction();
+
                 // Process the initial update, first
                 this.Delete(record.TxnID);
                 this.Insert(ref record, arrayTxnSplit);
 
+                this._DBTxn.Commit();
             }
             catch (Exception Ex)
             {
+                if (this._DBTxn != null)
+                    this._DBTxn.Rollback();
+
                 throw new Exception(Ex.Message);
+            }
+            finally
+            {
+                if (this._DBTxn != null)
+                    this._DBTxn.Dispose();
+                this._DBTxn = null;
             }
             return true;
         }
@@ -1500,6 +1517,9 @@ namespace QuaraVik.DataMgr {
             SqlCeCommand cmd = new SqlCeCommand();
             SqlCeDataReader dr = null;
             ArrayList existAccounts = new ArrayList();
+            // Under Update the caller's transaction is open: Delete joins it and leaves its end
+            // to Update.
+            bool ownTxn = (this._DBTxn == null);
 
             try
             {
@@ -1508,7 +1528,8 @@ namespace QuaraVik.DataMgr {
                 this.GetTransferInfo(txnID, ref existAccounts);
 
 
-                this._DBTxn = this.Connection.BeginTransaction();
+                if (ownTxn)
+                    this._DBTxn = this.Connection.BeginTransaction();
 
                 // Splits go before the master rows, and the delete by TxnId removes every row
                 // sharing the ID: both transfer sides and the split child rows.
@@ -1542,12 +1563,12 @@ namespace QuaraVik.DataMgr {
 					    OperationType.Delete);
                 }
 
-                if (this._DBTxn != null)
+                if (ownTxn)
                     this._DBTxn.Commit();
             }
             catch (Exception Ex)
             {
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Rollback();
 
                 throw new Exception(Ex.Message);
@@ -1559,9 +1580,10 @@ namespace QuaraVik.DataMgr {
 
                 ((IDisposable)cmd).Dispose();
 
-                if (this._DBTxn != null)
+                if (ownTxn && this._DBTxn != null)
                     this._DBTxn.Dispose();
-                this._DBTxn = null;
+                if (ownTxn)
+                    this._DBTxn = null;
             }
             return true;
         }
