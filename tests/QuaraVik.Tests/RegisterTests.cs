@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -109,6 +110,17 @@ namespace QuaraVik.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
             Assert.Equal(new decimal[] { 1100, 1095 }, Books.Balance(acct));
+
+            // A purge that fails is reported as such and leaves the dialog open.
+            GlobalVariable.CurrentDB += ".missing";
+            using (frmTxnPurge purge = new frmTxnPurge())
+            {
+                purge.Show();
+                Books.Find<RadioButton>(purge, "rbPurgeCleared").Checked = true;
+                List<string> messages = Books.Answering(Books.Find<Button>(purge, "cmdRun").PerformClick, "OK");
+                Assert.DoesNotContain("Purge successful.", messages);
+                Assert.NotEqual(DialogResult.OK, purge.DialogResult);
+            }
         }
 
         [Fact]

@@ -81,10 +81,8 @@ namespace QuaraVik
             }
             catch (Exception ex)
             {
-                // Failures are reported here and not rethrown, so the catch in Run_Click does not
-                // see them.
-                MessageBox.Show(ex.Message, "Purge", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
-                return;
+                // Rethrown, so Run_Click reports the failure and keeps the form open.
+                throw new Exception(ex.Message);
             }
             finally
             {
