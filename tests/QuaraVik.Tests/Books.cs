@@ -163,6 +163,18 @@ namespace QuaraVik.Tests
         }
 
         /// <summary>
+        /// Lets the window thread run, up to five seconds, until done holds.
+        /// </summary>
+        internal static void Until(Func<bool> done)
+        {
+            for (int wait = 0; wait < 50 && !done(); wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Application.DoEvents();
+            }
+        }
+
+        /// <summary>
         /// Runs action while answering the modal forms it shows: a message box gets the given
         /// button (or is closed when it has none), any other modal form goes to other. Forms that
         /// are not modal are left alone. Returns the messages shown.

@@ -107,11 +107,11 @@ namespace QuaraVik.Tests
                 Assert.False(Item(main, "mnuSaveToDevice").Enabled);
 
                 Directory.Move(device + "-away", device);
-                Until(() => Item(main, "mnuSaveToDevice").Enabled);
+                Books.Until(() => Item(main, "mnuSaveToDevice").Enabled);
                 Assert.Equal("Mobile connected", Item(main, "stbPhoneStatus").Text);
 
                 Directory.Move(device, device + "-away");
-                Until(() => !Item(main, "mnuSaveToDevice").Enabled);
+                Books.Until(() => !Item(main, "mnuSaveToDevice").Enabled);
                 Assert.Equal("Mobile disconnected", Item(main, "stbPhoneStatus").Text);
             }
             finally
@@ -138,7 +138,7 @@ namespace QuaraVik.Tests
                 {
                     System.Threading.Thread connect = new System.Threading.Thread(rapi.Connect);
                     connect.Start();
-                    Until(() => !connect.IsAlive);
+                    Books.Until(() => !connect.IsAlive);
                 }, "Yes");
                 Assert.Contains("Device database has been successfully connected.", messages);
                 Assert.True(Item(main, "mnuSaveToDevice").Enabled);
@@ -148,18 +148,6 @@ namespace QuaraVik.Tests
                 Control.CheckForIllegalCrossThreadCalls = false;
                 Stop(main);
                 File.Delete(GlobalVariable.ApplicationPath + name + ".dat");
-            }
-        }
-
-        /// <summary>
-        /// Lets the window thread run, up to five seconds, until done holds.
-        /// </summary>
-        private static void Until(Func<bool> done)
-        {
-            for (int wait = 0; wait < 50 && !done(); wait++)
-            {
-                System.Threading.Thread.Sleep(100);
-                Application.DoEvents();
             }
         }
 

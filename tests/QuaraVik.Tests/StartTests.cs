@@ -78,11 +78,7 @@ namespace QuaraVik.Tests
                 Splash.SetStatus("Initializing...", 18);
                 Assert.Equal("Initializing...", Splash.SplashInstance.ProgressMessage);
                 Splash.Stop(false);
-                for (int wait = 0; wait < 50 && !Splash.SplashInstance.IsDisposed; wait++)
-                {
-                    System.Threading.Thread.Sleep(100);
-                    Application.DoEvents();
-                }
+                Books.Until(() => Splash.SplashInstance.IsDisposed);
                 Assert.True(Splash.SplashInstance.IsDisposed);
             }
         }
